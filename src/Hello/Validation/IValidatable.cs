@@ -1,0 +1,10 @@
+namespace Hello.Validation
+{
+    /// <summary>
+    /// Sends each problem found to the handler.
+    /// </summary>
+    public interface IValidatable
+    {
+        void Validate(ValidationResultHandler pResultHandler);
+    }
+}

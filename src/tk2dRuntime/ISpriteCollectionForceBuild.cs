@@ -1,0 +1,11 @@
+namespace tk2dRuntime
+{
+    /// <summary>
+    /// Lets an object report whether it uses a sprite collection so that it can be rebuilt.
+    /// </summary>
+    public interface ISpriteCollectionForceBuild
+    {
+        bool UsesSpriteCollection(tk2dSpriteCollectionData spriteCollection);
+        void ForceBuild();
+    }
+}
