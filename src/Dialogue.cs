@@ -34,7 +34,7 @@ public class Dialogue : GameAttribute {
 
             // A missing face or a non-text face means no face is shown. Otherwise the sprite is
             // looked up by name in the dialogue's atlas.
-            if (pNode["face"].nodeType == JSONNodeType.Default || pNode["face"].textVal == null) {
+            if (pNode["face"].nodeType == NodeType.NULL || pNode["face"].textVal == null) {
                 noFace = true;
                 face = null;
             } else {

@@ -9,6 +9,7 @@ public abstract class GameAttribute : ValidatableScriptableObject {
     public abstract void OnValidateAttribute(ValidationResultHandler pResultHandler);
 
     public override void OnValidateObject(ValidationResultHandler pResultHandler) {
+        OnValidateAttribute(pResultHandler);
     }
 
     /// <summary>

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Runs one play session: picks the vehicle for the mode, drives the health meter (sweetoMeter),
-/// combos, size candies, crashes and the goal, and moves the session result from AWAITING to
+/// combos, size candies, crashes and the goal, and moves the session result from IN_PROGRESS to
 /// WINNING/LOSING and then WON/LOST.
 /// </summary>
 public class GameRoot : ValidatableMonoBehaviour {
@@ -265,7 +265,7 @@ public class GameRoot : ValidatableMonoBehaviour {
 		
 		mode = pMode;
 		
-		if (mode == Mission.GameModes.trucker) {
+		if (mode == Mission.GameModes.truck) {
 			runner.Teardown();
 			currentPlayer = trucker;
 			currentPlayerSpeed = 50f;
@@ -310,7 +310,7 @@ public class GameRoot : ValidatableMonoBehaviour {
 
 		// Trucker shows the meter and boost button and uses box effects; runner hides them and
 		// uses coin effects.
-		if (session.mission.gameMode == Mission.GameModes.trucker) {
+		if (session.mission.gameMode == Mission.GameModes.truck) {
 			hud.sweetSpotRoot.gameObject.SetActive(true);
 			hud.buttonBoost.gameObject.SetActive(true);
 			comboEffectPool = boxComboEffectPool;
@@ -353,7 +353,7 @@ public class GameRoot : ValidatableMonoBehaviour {
 		// Runner mode has no health meter, and nothing changes once the session has been decided,
 		// so a loss can trigger only once.
 		if (session.mission.gameMode == Mission.GameModes.runner
-			|| session.result != GameSession.GameResult.AWAITING) {
+			|| session.result != GameSession.GameResult.IN_PROGRESS) {
 			return;
 		}
 
@@ -377,7 +377,7 @@ public class GameRoot : ValidatableMonoBehaviour {
 	protected void TruckCollisionHandler(PlayerCollisionHandler arg1, NPCCollisionHandler arg2, Collision pCol) {
 		// Each traffic car can damage the player only once, because damagedPlayer is set
 		// immediately after this check.
-		if (arg2.damagedPlayer || session.result != GameSession.GameResult.AWAITING) {
+		if (arg2.damagedPlayer || session.result != GameSession.GameResult.IN_PROGRESS) {
 			return;
 		}
 		
@@ -452,7 +452,7 @@ public class GameRoot : ValidatableMonoBehaviour {
 	}
 	
 	protected void RoadEntityCollisionHandler(PlayerCollisionHandler pPlayerTruck, RoadEntity pEntity) {
-		if (session.result != GameSession.GameResult.AWAITING) {
+		if (session.result != GameSession.GameResult.IN_PROGRESS) {
 			return;
 		}
 

@@ -1,6 +1,5 @@
 using UnityEngine;
  
-using Hello.Animation;
 
 /// <summary>
 /// Shared state of one run: the result, the mission being played, coin counts and the

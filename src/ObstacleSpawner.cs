@@ -105,7 +105,7 @@ public class ObstacleSpawner : ValidatableMonoBehaviour {
 		}
 		
 		// Trucker mode collects boxes in place of coins.
-		if (pGameSession.mission.gameMode == Mission.GameModes.trucker && key == COIN_KEY) {
+		if (pGameSession.mission.gameMode == Mission.GameModes.truck && key == COIN_KEY) {
 			key = BOX_KEY;
 		}
 		

@@ -34,14 +34,14 @@ public class PlayerRunner : PlayerBehaviour
 	public override void TurnLeft()
 	{
 		// Input is ignored once the session has a result.
-		if (gameSession != null && gameSession.result != GameSession.Result.Undecided) return;
+		if (gameSession != null && gameSession.result != GameSession.GameResult.IN_PROGRESS) return;
 
 		pidSteer.steer = -20;
 	}
 
 	public override void TurnRight()
 	{
-		if (gameSession != null && gameSession.result != GameSession.Result.Undecided) return;
+		if (gameSession != null && gameSession.result != GameSession.GameResult.IN_PROGRESS) return;
 
 		pidSteer.steer = MAX_STEER;
 	}

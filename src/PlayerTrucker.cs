@@ -71,7 +71,7 @@ public class PlayerTrucker : PlayerBehaviour
 
 	public override void TurnLeft()
 	{
-		if (gameSession != null && gameSession.result != GameSession.Result.Undecided) return;
+		if (gameSession != null && gameSession.result != GameSession.GameResult.IN_PROGRESS) return;
 
 		if (ctrl != null) {
 			ctrl.Steer(-maxTurnDegrees);
@@ -80,7 +80,7 @@ public class PlayerTrucker : PlayerBehaviour
 
 	public override void TurnRight()
 	{
-		if (gameSession != null && gameSession.result != GameSession.Result.Undecided) return;
+		if (gameSession != null && gameSession.result != GameSession.GameResult.IN_PROGRESS) return;
 
 		if (ctrl != null) {
 			ctrl.Steer(maxTurnDegrees);
@@ -90,7 +90,7 @@ public class PlayerTrucker : PlayerBehaviour
 
 	public override void Drive()
 	{
-		if (gameSession != null && gameSession.result != GameSession.Result.Undecided) return;
+		if (gameSession != null && gameSession.result != GameSession.GameResult.IN_PROGRESS) return;
 
 		if (pidSteering != null) {
 			// Uses fixedDeltaTime because it runs from FixedUpdate.

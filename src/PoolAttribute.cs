@@ -165,6 +165,11 @@ public abstract class PoolAttribute<T> : GameAttribute, IAttributePool where T: 
         parent.name = string.Format("{0} : {1}/{2}", name, inUse,poolSize);
     }
 
+    public void ReturnToPool(T pInstance)
+    {
+        if (_inUse.Remove(pInstance)) PutInPool(pInstance);
+    }
+
     private void PutInPool(T pObject)
     {
         pool.Enqueue(pObject);

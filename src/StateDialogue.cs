@@ -1,4 +1,4 @@
-using Dialogue;
+using static Dialogue;
 using Hello;
 using Hello.Dependency;
 using System;

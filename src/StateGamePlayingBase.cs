@@ -82,7 +82,7 @@ public abstract class StateGamePlayingBase : UDBaseState {
 		
 		GameSession.GameResult result = session.gameSession.result;
 		
-		// State changes come from the session's result; a DEFAULT result keeps play going.
+		// State changes come from the session's result; an IN_PROGRESS result keeps play going.
 		if (result == GameSession.GameResult.LOST)
 		{
 			session.GotoState(new StateGameLose());
@@ -112,7 +112,7 @@ public abstract class StateGamePlayingBase : UDBaseState {
 	public void Boost()
 	{
 		// Boost is ignored after the game has ended or while a boost is already running.
-		if (session.gameSession.result != GameSession.GameResult.DEFAULT || session.gameRoot.currentPlayer.isBoosting)
+		if (session.gameSession.result != GameSession.GameResult.IN_PROGRESS || session.gameRoot.currentPlayer.isBoosting)
 		{
 			return;
 		}

@@ -76,7 +76,7 @@ public class StateLevelPreview : UDBaseState
 		levelPreview.truckIcon.renderer.enabled = false;
 		levelPreview.runnerIcon.renderer.enabled = false;
 		
-		if (mission.gameMode == Mission.GameModes.trucking)
+		if (mission.gameMode == Mission.GameModes.truck)
 		{
 			levelPreview.truckIcon.renderer.enabled = true;
 		}

@@ -19,9 +19,9 @@ public class UDButtonLevel : UDButton {
 	
 	public bool permaLocked {
 		get {
-			// In the full-game teaser mode, levels at index 10 and above stay locked whatever the
+			// In the teaser build, levels at index 10 and above stay locked whatever the
 			// saved progress is.
-			return TeaserSettings.teaser == TeaserSettings.Teaser.FULL_GAME && mission.levelIndex >= 10;
+			return TeaserSettings.teaser == TeaserSettings.Teaser.TEASER_VERSION && mission.levelIndex >= 10;
 		} 
 	}
 	

@@ -44,7 +44,7 @@ namespace Hello.ChainReaction
 			_list.Add( pEvent );
 		}
 
-		public void AddDelay( float pTime )
+		public void AddDelay( float pTime = 0.1f )
 		{
 			Add(new ChainReactionDelayEvent(pTime));
 		}

@@ -1,0 +1,302 @@
+using System;
+using Hello.Validation;
+using UnityEngine;
+
+/// <summary>
+/// A screen of the GUI, below the ViewManager. Hidden views are inactive. TransitionIn and
+/// TransitionOut play the view's "_Sequences/SequenceIn" and "_Sequences/SequenceOut" when it has
+/// them, and otherwise finish on the next frame.
+/// </summary>
+public abstract class View : ValidatableMonoBehaviour
+{
+	public enum State
+	{
+		HIDING,
+		SHOWING,
+		SHOW,
+		TRANSITIONING_OUT,
+	}
+
+	const string SEQUENCE_IN = "_Sequences/SequenceIn";
+	const string SEQUENCE_OUT = "_Sequences/SequenceOut";
+
+	/// <summary>
+	/// HIDING while hidden, SHOWING while transitioning in, SHOW when in, TRANSITIONING_OUT while
+	/// transitioning out.
+	/// </summary>
+	public State state { get; protected set; }
+
+	private TransitionSequence _sequenceIn;
+	private TransitionSequence _sequenceOut;
+	[NonSerialized] private Action _onTransitionComplete;
+	private float _transitionTime;
+
+	protected sealed override void OnValidateComponent(ValidationResultHandler pResultHandler)
+	{
+		// The sequences are optional, so they are looked up without reporting.
+		_sequenceIn = TransitionSequence.Find(transform, SEQUENCE_IN);
+		_sequenceOut = TransitionSequence.Find(transform, SEQUENCE_OUT);
+
+		OnValidateView(pResultHandler);
+	}
+
+	protected abstract void OnValidateView(ValidationResultHandler pResultHandler);
+
+	/// <summary>
+	/// Called when the view is activated by a transition in.
+	/// </summary>
+	protected abstract void OnViewEnabled();
+
+	/// <summary>
+	/// Called when the view has been deactivated at the end of a transition out.
+	/// </summary>
+	protected abstract void OnViewDisabled();
+
+	/// <summary>
+	/// Called every frame while the view is showing (SHOWING or SHOW).
+	/// </summary>
+	protected virtual void UpdateView()
+	{
+	}
+
+	#region Transitions
+	public void TransitionIn()
+	{
+		TransitionIn(null);
+	}
+
+	/// <summary>
+	/// Shows the view; pOnComplete runs once it is in (at once when it already is). A transition
+	/// out in progress is turned around and its callback dropped.
+	/// </summary>
+	public void TransitionIn(Action pOnComplete)
+	{
+		if (state == State.SHOW)
+		{
+			if (pOnComplete != null)
+			{
+				pOnComplete();
+			}
+			return;
+		}
+
+		if (state == State.SHOWING)
+		{
+			_onTransitionComplete += pOnComplete;
+			return;
+		}
+
+		bool wasHidden = state == State.HIDING;
+
+		EnsureValidated();
+		StopSequences();
+		_onTransitionComplete = pOnComplete;
+		_transitionTime = Time.realtimeSinceStartup;
+		state = State.SHOWING;
+
+		gameObject.SetActive(true);
+		if (wasHidden)
+		{
+			OnViewEnabled();
+		}
+
+		if (_sequenceIn != null)
+		{
+			_sequenceIn.Play();
+		}
+	}
+
+	public void TransitionOut()
+	{
+		TransitionOut(null);
+	}
+
+	/// <summary>
+	/// Hides the view; pOnComplete runs once it is deactivated (at once when it is hidden). A
+	/// transition in progress is turned around and its callback dropped.
+	/// </summary>
+	public void TransitionOut(Action pOnComplete)
+	{
+		if (state == State.HIDING)
+		{
+			if (pOnComplete != null)
+			{
+				pOnComplete();
+			}
+			return;
+		}
+
+		if (state == State.TRANSITIONING_OUT)
+		{
+			_onTransitionComplete += pOnComplete;
+			return;
+		}
+
+		StopSequences();
+		_onTransitionComplete = pOnComplete;
+		_transitionTime = Time.realtimeSinceStartup;
+		state = State.TRANSITIONING_OUT;
+
+		if (_sequenceOut != null)
+		{
+			_sequenceOut.Play();
+		}
+	}
+
+	/// <summary>
+	/// Hides the view at once, without a transition; pending callbacks are dropped.
+	/// </summary>
+	public void Hide()
+	{
+		bool wasEnabled = state != State.HIDING;
+
+		StopSequences();
+		_onTransitionComplete = null;
+		state = State.HIDING;
+		gameObject.SetActive(false);
+
+		if (wasEnabled)
+		{
+			OnViewDisabled();
+		}
+	}
+
+	void Update()
+	{
+		if (state == State.SHOWING && IsFinished(_sequenceIn))
+		{
+			state = State.SHOW;
+			InvokeTransitionComplete();
+		}
+		else if (state == State.TRANSITIONING_OUT && IsFinished(_sequenceOut))
+		{
+			state = State.HIDING;
+			gameObject.SetActive(false);
+			OnViewDisabled();
+			InvokeTransitionComplete();
+		}
+
+		if (state == State.SHOWING || state == State.SHOW)
+		{
+			UpdateView();
+		}
+	}
+
+	/// <summary>
+	/// A transition takes at least until the next frame, and lasts while its sequence plays.
+	/// </summary>
+	bool IsFinished(TransitionSequence pSequence)
+	{
+		if (Time.realtimeSinceStartup <= _transitionTime)
+		{
+			return false;
+		}
+		return pSequence == null || !pSequence.isPlaying;
+	}
+
+	void StopSequences()
+	{
+		if (_sequenceIn != null)
+		{
+			_sequenceIn.Stop();
+		}
+		if (_sequenceOut != null)
+		{
+			_sequenceOut.Stop();
+		}
+	}
+
+	void InvokeTransitionComplete()
+	{
+		Action callback = _onTransitionComplete;
+		_onTransitionComplete = null;
+		if (callback != null)
+		{
+			callback();
+		}
+	}
+	#endregion
+}
+
+/// <summary>
+/// The transition sequence of a View or ShowHidePanel: a HelloSequence, or a
+/// CalmefenSequencePlayer, on the child at a path.
+/// </summary>
+internal class TransitionSequence
+{
+	private HelloSequence _helloSequence;
+	private SelleNo.CalmefenSequencePlayer _player;
+
+	/// <summary>
+	/// The sequence at pPath below pRoot, or null when there is none.
+	/// </summary>
+	public static TransitionSequence Find(Transform pRoot, string pPath)
+	{
+		Transform target = pRoot.Find(pPath);
+		if (target == null)
+		{
+			return null;
+		}
+
+		HelloSequence helloSequence = target.GetComponent<HelloSequence>();
+		if (helloSequence != null)
+		{
+			return new TransitionSequence() { _helloSequence = helloSequence };
+		}
+
+		SelleNo.CalmefenSequencePlayer player = target.GetComponent<SelleNo.CalmefenSequencePlayer>();
+		if (player != null)
+		{
+			return new TransitionSequence() { _player = player };
+		}
+
+		return null;
+	}
+
+	public bool isPlaying
+	{
+		get
+		{
+			if (_helloSequence != null)
+			{
+				return _helloSequence.isPlaying && _helloSequence.gameObject.activeInHierarchy;
+			}
+			if (_player != null)
+			{
+				return _player.isPlaying && _player.gameObject.activeInHierarchy;
+			}
+			return false;
+		}
+	}
+
+	/// <summary>
+	/// Plays from the start.
+	/// </summary>
+	public void Play()
+	{
+		if (_helloSequence != null)
+		{
+			_helloSequence.Play();
+		}
+		else if (_player != null)
+		{
+			_player.Stop();
+			_player.Play();
+		}
+	}
+
+	public void Stop()
+	{
+		if (_helloSequence != null)
+		{
+			if (_helloSequence.isPlaying)
+			{
+				_helloSequence.Rewind();
+			}
+		}
+		else if (_player != null)
+		{
+			_player.Stop();
+		}
+	}
+}

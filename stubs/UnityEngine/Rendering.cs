@@ -1,0 +1,411 @@
+// Stand-in for the Unity engine, written for this project from the game's callers (not Unity's code).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum FogMode
+	{
+		Linear = 1,
+		Exponential = 2,
+		ExponentialSquared = 3,
+	}
+
+	/// <summary>Scene-wide fog and ambient settings (stored only; nothing is drawn).</summary>
+	public static class RenderSettings
+	{
+		private static bool _fog;
+		private static FogMode _fogMode = FogMode.ExponentialSquared;
+		private static Color _fogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
+		private static float _fogDensity = 0.01f;
+		private static float _fogStartDistance = 0f;
+		private static float _fogEndDistance = 300f;
+		private static Color _ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
+
+		public static bool fog { get { return _fog; } set { _fog = value; } }
+		public static FogMode fogMode { get { return _fogMode; } set { _fogMode = value; } }
+		public static Color fogColor { get { return _fogColor; } set { _fogColor = value; } }
+		public static float fogDensity { get { return _fogDensity; } set { _fogDensity = value; } }
+		public static float fogStartDistance { get { return _fogStartDistance; } set { _fogStartDistance = value; } }
+		public static float fogEndDistance { get { return _fogEndDistance; } set { _fogEndDistance = value; } }
+		public static Color ambientLight { get { return _ambientLight; } set { _ambientLight = value; } }
+	}
+
+	/// <summary>
+	/// A shader is a name and the property names it declares. Find(name) gives the same shader for a name each time,
+	/// making one on first use; the host can declare properties with Create. Global values are kept by name.
+	/// </summary>
+	public sealed class Shader : Object
+	{
+		private static readonly Dictionary<string, Shader> _byName = new Dictionary<string, Shader>();
+		private static readonly Dictionary<string, float> _globalFloats = new Dictionary<string, float>();
+		private static readonly Dictionary<string, Color> _globalColors = new Dictionary<string, Color>();
+		private readonly HashSet<string> _properties = new HashSet<string>();
+
+		private Shader(string pName) { name = pName; }
+
+		public static Shader Find(string pName)
+		{
+			Shader shader;
+			if (!_byName.TryGetValue(pName, out shader) || shader == null)
+			{
+				shader = new Shader(pName);
+				_byName[pName] = shader;
+			}
+			return shader;
+		}
+
+		/// <summary>Host-facing: the shader called pName (see Find), declaring the given material properties.</summary>
+		public static Shader Create(string pName, params string[] pPropertyNames)
+		{
+			Shader shader = Find(pName);
+			foreach (string property in pPropertyNames) shader._properties.Add(property);
+			return shader;
+		}
+
+		internal bool Declares(string pPropertyName) { return _properties.Contains(pPropertyName); }
+
+		public static void SetGlobalFloat(string pPropertyName, float pValue) { _globalFloats[pPropertyName] = pValue; }
+		/// <summary>The value last set, or 0.</summary>
+		public static float GetGlobalFloat(string pPropertyName)
+		{
+			float value;
+			return _globalFloats.TryGetValue(pPropertyName, out value) ? value : 0f;
+		}
+		public static void SetGlobalColor(string pPropertyName, Color pColor) { _globalColors[pPropertyName] = pColor; }
+		/// <summary>The colour last set, or clear.</summary>
+		public static Color GetGlobalColor(string pPropertyName)
+		{
+			Color value;
+			return _globalColors.TryGetValue(pPropertyName, out value) ? value : Color.clear;
+		}
+	}
+
+	/// <summary>A texture: only its size.</summary>
+	public class Texture : Object
+	{
+		private int _width;
+		private int _height;
+
+		protected Texture() { }
+
+		public virtual int width { get { return _width; } set { _width = value; } }
+		public virtual int height { get { return _height; } set { _height = value; } }
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int pWidth, int pHeight)
+		{
+			width = pWidth;
+			height = pHeight;
+		}
+	}
+
+	/// <summary>
+	/// A material keeps every value set on it, by property name. HasProperty is true for a property that was set,
+	/// that its shader declares (Shader.Create), or for "_Color" and "_MainTex", which every shader here has.
+	/// Unset colours read white, unset floats 0, unset textures null, unset offsets (0, 0) and scales (1, 1).
+	/// </summary>
+	public class Material : Object
+	{
+		private Shader _shader;
+		private Dictionary<string, float> _floats = new Dictionary<string, float>();
+		private Dictionary<string, Color> _colors = new Dictionary<string, Color>();
+		private Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
+		private Dictionary<string, Vector2> _offsets = new Dictionary<string, Vector2>();
+		private Dictionary<string, Vector2> _scales = new Dictionary<string, Vector2>();
+		/// <summary>The renderer that made this material as its own copy (Renderer.material), if any.</summary>
+		internal Renderer _owner;
+
+		public Material(Shader pShader)
+		{
+			_shader = pShader;
+			name = "";
+		}
+		/// <summary>A copy of pSource: same shader and values.</summary>
+		public Material(Material pSource)
+		{
+			_shader = pSource._shader;
+			name = pSource.name;
+			CopyPropertiesFromMaterial(pSource);
+		}
+
+		public Shader shader { get { return _shader; } set { _shader = value; } }
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+
+		public bool HasProperty(string pPropertyName)
+		{
+			return pPropertyName == "_Color" || pPropertyName == "_MainTex"
+				|| (_shader != null && _shader.Declares(pPropertyName))
+				|| _floats.ContainsKey(pPropertyName) || _colors.ContainsKey(pPropertyName) || _textures.ContainsKey(pPropertyName)
+				|| _offsets.ContainsKey(pPropertyName) || _scales.ContainsKey(pPropertyName);
+		}
+
+		public void SetFloat(string pPropertyName, float pValue) { _floats[pPropertyName] = pValue; }
+		public float GetFloat(string pPropertyName)
+		{
+			float value;
+			return _floats.TryGetValue(pPropertyName, out value) ? value : 0f;
+		}
+		public void SetColor(string pPropertyName, Color pColor) { _colors[pPropertyName] = pColor; }
+		public Color GetColor(string pPropertyName)
+		{
+			Color value;
+			return _colors.TryGetValue(pPropertyName, out value) ? value : Color.white;
+		}
+		public void SetTexture(string pPropertyName, Texture pTexture) { _textures[pPropertyName] = pTexture; }
+		public Texture GetTexture(string pPropertyName)
+		{
+			Texture value;
+			return _textures.TryGetValue(pPropertyName, out value) ? value : null;
+		}
+		public void SetTextureOffset(string pPropertyName, Vector2 pOffset) { _offsets[pPropertyName] = pOffset; }
+		public Vector2 GetTextureOffset(string pPropertyName)
+		{
+			Vector2 value;
+			return _offsets.TryGetValue(pPropertyName, out value) ? value : Vector2.zero;
+		}
+		public void SetTextureScale(string pPropertyName, Vector2 pScale) { _scales[pPropertyName] = pScale; }
+		public Vector2 GetTextureScale(string pPropertyName)
+		{
+			Vector2 value;
+			return _scales.TryGetValue(pPropertyName, out value) ? value : Vector2.one;
+		}
+
+		/// <summary>Replaces every value with pSource's (the shader stays).</summary>
+		public void CopyPropertiesFromMaterial(Material pSource)
+		{
+			_floats = new Dictionary<string, float>(pSource._floats);
+			_colors = new Dictionary<string, Color>(pSource._colors);
+			_textures = new Dictionary<string, Texture>(pSource._textures);
+			_offsets = new Dictionary<string, Vector2>(pSource._offsets);
+			_scales = new Dictionary<string, Vector2>(pSource._scales);
+		}
+	}
+
+	/// <summary>
+	/// Draws its object with its materials (nothing is drawn here). Like Unity, reading material or materials gives
+	/// this renderer its own copies of the shared materials the first time, so changing them leaves other renderers alone.
+	/// </summary>
+	public class Renderer : Component
+	{
+		private bool _enabled = true;
+		private Material[] _sharedMaterials = new Material[0];
+
+		public bool enabled { get { return _enabled; } set { _enabled = value; } }
+
+		public Material sharedMaterial
+		{
+			get { return _sharedMaterials.Length > 0 ? _sharedMaterials[0] : null; }
+			set { SetSlot0(value); }
+		}
+		/// <summary>A copy of the array; setting replaces the materials.</summary>
+		public Material[] sharedMaterials
+		{
+			get { return (Material[])_sharedMaterials.Clone(); }
+			set { _sharedMaterials = value == null ? new Material[0] : (Material[])value.Clone(); }
+		}
+
+		/// <summary>This renderer's own copy of the first material (made on first use); setting does not copy.</summary>
+		public Material material
+		{
+			get
+			{
+				if (_sharedMaterials.Length == 0 || _sharedMaterials[0] == null) return null;
+				Material own = Own(_sharedMaterials[0]);
+				if (!ReferenceEquals(own, _sharedMaterials[0])) SetSlot0(own);
+				return own;
+			}
+			set { SetSlot0(value); }
+		}
+
+		/// <summary>This renderer's own copies of all its materials (made on first use).</summary>
+		public Material[] materials
+		{
+			get
+			{
+				Material[] own = new Material[_sharedMaterials.Length];
+				for (int i = 0; i < own.Length; i++) own[i] = _sharedMaterials[i] == null ? null : Own(_sharedMaterials[i]);
+				_sharedMaterials = (Material[])own.Clone();
+				return own;
+			}
+			set { sharedMaterials = value; }
+		}
+
+		private Material Own(Material pMaterial)
+		{
+			if (ReferenceEquals(pMaterial._owner, this)) return pMaterial;
+			Material copy = new Material(pMaterial);
+			copy.name = pMaterial.name + " (Instance)";
+			copy._owner = this;
+			return copy;
+		}
+
+		// The array is replaced, never written in place, so a copied renderer never shares a change.
+		private void SetSlot0(Material pMaterial)
+		{
+			Material[] slots = _sharedMaterials.Length > 0 ? (Material[])_sharedMaterials.Clone() : new Material[1];
+			slots[0] = pMaterial;
+			_sharedMaterials = slots;
+		}
+	}
+
+	public class MeshRenderer : Renderer
+	{
+	}
+
+	/// <summary>Holds the mesh a MeshRenderer draws. Reading mesh gives this filter its own copy the first time.</summary>
+	public class MeshFilter : Component
+	{
+		private Mesh _sharedMesh;
+
+		public Mesh sharedMesh { get { return _sharedMesh; } set { _sharedMesh = value; } }
+		public Mesh mesh
+		{
+			get
+			{
+				if (_sharedMesh == null)
+				{
+					_sharedMesh = new Mesh();
+					_sharedMesh._owner = this;
+				}
+				else if (!ReferenceEquals(_sharedMesh._owner, this))
+				{
+					Mesh copy = new Mesh(_sharedMesh);
+					copy.name = _sharedMesh.name + " Instance";
+					copy._owner = this;
+					_sharedMesh = copy;
+				}
+				return _sharedMesh;
+			}
+			set { _sharedMesh = value; }
+		}
+	}
+
+	/// <summary>Mesh data kept as given (getters return copies, as in Unity).</summary>
+	public class Mesh : Object
+	{
+		private Vector3[] _vertices = new Vector3[0];
+		private Vector3[] _normals = new Vector3[0];
+		private Vector2[] _uv = new Vector2[0];
+		private Color[] _colors = new Color[0];
+		private int[] _triangles = new int[0];
+		private Bounds _bounds;
+		private bool _dynamic;
+		internal MeshFilter _owner;
+
+		public Mesh() { name = ""; }
+		internal Mesh(Mesh pSource)
+		{
+			name = pSource.name;
+			_vertices = (Vector3[])pSource._vertices.Clone();
+			_normals = (Vector3[])pSource._normals.Clone();
+			_uv = (Vector2[])pSource._uv.Clone();
+			_colors = (Color[])pSource._colors.Clone();
+			_triangles = (int[])pSource._triangles.Clone();
+			_bounds = pSource._bounds;
+		}
+
+		public Vector3[] vertices { get { return (Vector3[])_vertices.Clone(); } set { _vertices = Copy(value); } }
+		public Vector3[] normals { get { return (Vector3[])_normals.Clone(); } set { _normals = Copy(value); } }
+		public Vector2[] uv { get { return (Vector2[])_uv.Clone(); } set { _uv = Copy(value); } }
+		public Color[] colors { get { return (Color[])_colors.Clone(); } set { _colors = Copy(value); } }
+		public int[] triangles
+		{
+			get { return (int[])_triangles.Clone(); }
+			set
+			{
+				int[] indices = Copy(value);
+				foreach (int index in indices)
+				{
+					if (index < 0 || index >= _vertices.Length)
+					{
+						// Unity refuses such triangles with an error and keeps the old ones.
+						Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices.");
+						return;
+					}
+				}
+				_triangles = indices;
+			}
+		}
+		public int vertexCount { get { return _vertices.Length; } }
+		public Bounds bounds { get { return _bounds; } set { _bounds = value; } }
+		/// <summary>Whether MarkDynamic was called.</summary>
+		public bool isDynamic { get { return _dynamic; } }
+
+		private static T[] Copy<T>(T[] pArray) { return pArray == null ? new T[0] : (T[])pArray.Clone(); }
+
+		public void Clear()
+		{
+			_vertices = new Vector3[0];
+			_normals = new Vector3[0];
+			_uv = new Vector2[0];
+			_colors = new Color[0];
+			_triangles = new int[0];
+			_bounds = new Bounds();
+		}
+		public void MarkDynamic() { _dynamic = true; }
+		/// <summary>Nothing to upload: the data stays readable.</summary>
+		public void UploadMeshData(bool pMarkNoLongerReadable) { }
+
+		public void RecalculateBounds()
+		{
+			if (_vertices.Length == 0)
+			{
+				_bounds = new Bounds();
+				return;
+			}
+			Bounds b = new Bounds(_vertices[0], Vector3.zero);
+			foreach (Vector3 v in _vertices) b.Encapsulate(v);
+			_bounds = b;
+		}
+
+		/// <summary>Each vertex normal is the area-weighted mean of the faces using it.</summary>
+		public void RecalculateNormals()
+		{
+			Vector3[] sums = new Vector3[_vertices.Length];
+			for (int i = 0; i + 2 < _triangles.Length; i += 3)
+			{
+				int a = _triangles[i], b = _triangles[i + 1], c = _triangles[i + 2];
+				Vector3 face = Vector3.Cross(_vertices[b] - _vertices[a], _vertices[c] - _vertices[a]);
+				sums[a] += face;
+				sums[b] += face;
+				sums[c] += face;
+			}
+			for (int i = 0; i < sums.Length; i++) sums[i] = sums[i].normalized;
+			_normals = sums;
+		}
+	}
+
+	public class Light : Behaviour
+	{
+		private Color _color = Color.white;
+		private float _intensity = 1f;
+		private float _range = 10f;
+
+		public Color color { get { return _color; } set { _color = value; } }
+		public float intensity { get { return _intensity; } set { _intensity = value; } }
+		public float range { get { return _range; } set { _range = value; } }
+	}
+
+	/// <summary>Editor-only drawing aids: the colour and matrix are kept, nothing is drawn.</summary>
+	public static class Gizmos
+	{
+		private static Color _color = Color.white;
+		private static Matrix4x4 _matrix = Matrix4x4.identity;
+
+		public static Color color { get { return _color; } set { _color = value; } }
+		public static Matrix4x4 matrix { get { return _matrix; } set { _matrix = value; } }
+
+		public static void DrawLine(Vector3 pFrom, Vector3 pTo) { }
+		public static void DrawRay(Vector3 pFrom, Vector3 pDirection) { }
+		public static void DrawCube(Vector3 pCenter, Vector3 pSize) { }
+		public static void DrawWireCube(Vector3 pCenter, Vector3 pSize) { }
+		public static void DrawSphere(Vector3 pCenter, float pRadius) { }
+		public static void DrawWireSphere(Vector3 pCenter, float pRadius) { }
+	}
+}

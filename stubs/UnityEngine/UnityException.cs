@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine, written for this project from the game's callers (not Unity's code).
+using System;
+
+namespace UnityEngine
+{
+	/// <summary>An error raised by the engine.</summary>
+	public class UnityException : Exception
+	{
+		public UnityException() : base("A Unity Runtime error occurred!") { }
+		public UnityException(string pMessage) : base(pMessage) { }
+		public UnityException(string pMessage, Exception pInnerException) : base(pMessage, pInnerException) { }
+	}
+}

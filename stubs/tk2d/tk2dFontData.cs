@@ -1,0 +1,19 @@
+// Stand-in for 2D Toolkit's font asset, written for this project from the way the game's code
+// uses it. It is not 2D Toolkit's code: the game only keeps references to fonts.
+using UnityEngine;
+
+/// <summary>
+/// A font asset; the stand-in holds no glyphs.
+/// </summary>
+public class tk2dFontData : Object
+{
+	/// <summary>
+	/// A font asset for the host to hand to the game.
+	/// </summary>
+	public static tk2dFontData Create(string pName)
+	{
+		tk2dFontData result = new tk2dFontData();
+		result.name = pName;
+		return result;
+	}
+}
