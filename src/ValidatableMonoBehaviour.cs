@@ -11,9 +11,9 @@ public abstract class ValidatableMonoBehaviour : MonoBehaviour, IValidatable
 {
 	const string ANYWHERE = "*/";
 
-	// Neither is copied by Instantiate, so a copy validates itself in its own Awake.
 	/// <summary>
 	/// The handler of the latest validation; lookups made outside a validation are logged.
+	/// Neither field is copied by Instantiate, so a copy validates itself in its own Awake.
 	/// </summary>
 	[NonSerialized] private ValidationResultHandler _resultHandler;
 	[NonSerialized] private bool _isValidated;
