@@ -38,7 +38,8 @@ public static class Assets
 	public static void Register()
 	{
 		atlas = tk2dSpriteCollectionData.Create("GameAtlas", "level_button_locked", "level_button_grey", "level_button_red",
-			"star_yellow", "icon_truck", "icon_runner", "face_momo", "face_momo_happy", "face_ume", "face_kaito");
+			"star_yellow", "icon_truck", "icon_runner", "face_momo", "face_momo_happy", "face_ume", "face_kaito",
+			"speaking_up", "speaking_down");
 		database = StandIn.BuildAsset(MakeDatabase);
 		StandIn.RegisterResource("AttributeDatabase", database);
 		foreach (string key in roadEntityKeys)
@@ -86,7 +87,7 @@ public static class Assets
 		attributes.Add(evilTrucks);
 
 		TrafficPool traffic = Build.Asset<TrafficPool>("TrafficPool");
-		traffic.poolPrefabs = new GameObject[] { Vehicles.Traffic("Sedan", new Vector3(2.5f, 2f, 4.5f)), Vehicles.Traffic("Van", new Vector3(3f, 3f, 6f)) };
+		traffic.poolPrefabs = new GameObject[] { Vehicles.Traffic("Sedan", new Vector3(2.5f, 2f, 4.5f)), Vehicles.Traffic("Van", new Vector3(2.5f, 3f, 6f)) };
 		traffic.startCount = 8;
 		traffic.slowSpeed = 20f;
 		traffic.fastSpeed = 35f;

@@ -32,7 +32,8 @@ public static class GameScreen
 				foreach (tk2dSprite sprite in view.GetComponentsInChildren<tk2dSprite>())
 				{
 					Renderer shown = sprite.GetComponent<Renderer>();
-					if (shown == null || shown.enabled)
+					// A sprite pushed behind its panel (local z above 0, like an unearned star) is hidden by it.
+					if ((shown == null || shown.enabled) && sprite.transform.localPosition.z <= 0f)
 					{
 						items.Add(sprite.name + " " + sprite.spriteName);
 					}
@@ -46,6 +47,11 @@ public static class GameScreen
 					}
 				}
 				Line(text, "buttons", items);
+				foreach (UDDragItem drag in view.GetComponentsInChildren<UDDragItem>())
+				{
+					items.Add(string.Format("{0} at ({1:0}, {2:0})", drag.name, drag.transform.localPosition.x, drag.transform.localPosition.y));
+				}
+				Line(text, "dragged", items);
 			}
 		}
 

@@ -34,7 +34,7 @@ public static class GuiScene
 		ViewPreviewLevel preview = View<ViewPreviewLevel>(root);
 		Button("ButtonPlay", preview.transform, new Vector3(0f, -200f, 0f));
 		Button("ButtonClose", preview.transform, new Vector3(400f, 250f, 0f));
-		Text("TextMeshLevelEn", preview, "Level");
+		Text("TextMeshLevelEn", preview, "", "level.name");
 		foreach (string star in new string[] { "StarLevelCompleteYellow", "StarExtraMileYellow", "StarNoCargoDamangeYellow" })
 		{
 			Sprite(star, preview.transform, "star_yellow");
@@ -66,7 +66,7 @@ public static class GuiScene
 		ViewResultWin win = View<ViewResultWin>(root);
 		Button("ButtonRetry", win.transform, new Vector3(-150f, -250f, 0f));
 		Button("ButtonNextLevel", win.transform, new Vector3(150f, -250f, 0f));
-		Text("TextMeshLevelEn", win, "Level");
+		Text("TextMeshLevelEn", win, "", "level.name");
 		for (int i = 1; i <= 6; i++)
 		{
 			Text("Number" + i, win, "0");
@@ -106,7 +106,9 @@ public static class GuiScene
 		Button("ButtonBack", map.transform, new Vector3(-560f, 300f, 10f));
 
 		float width = LEVELS * LEVEL_SPACING;
-		GameObject strip = Build.Obj("Map", map.transform, new Vector3(0f, 0f, 10f));
+		// UDDragItem measures its bounds from its parent, so the strip hangs from the screen's left edge.
+		Transform anchor = Build.Obj("AnchorMiddleLeft", map.transform, Vector3.left * Camera.ScreenWidth / 2f).transform;
+		GameObject strip = Build.Obj("Map", anchor, new Vector3(0f, 0f, 10f));
 		UDDragItem drag = Build.Add<UDDragItem>(strip);
 		Build.Set(drag, "view", camera);
 		BoxCollider area = strip.GetComponent<BoxCollider>();
@@ -173,7 +175,7 @@ public static class GuiScene
 		Sprite("Character", actor.transform, "face_momo");
 		Transform bubble = Build.Obj("Speechbubble", actor.transform, Vector3.right * 200f).transform;
 		Text("Text", bubble, "");
-		Build.Obj("Speaking", actor.transform);
+		Sprite("Speaking", actor.transform, pY > 0f ? "speaking_up" : "speaking_down");
 		actor.gameObject.SetActive(false);
 	}
 
@@ -193,7 +195,8 @@ public static class GuiScene
 	}
 
 	/// <summary>
-	/// A label; with pKey its text comes from the string table in the selected language.
+	/// A label; with pKey its text comes from the string table in the selected language, filled
+	/// in already in the scene (as the editor's validation saves it), before its view first shows.
 	/// </summary>
 	static tk2dTextMesh Text(string pName, Transform pParent, string pText, string pKey = null)
 	{
@@ -201,7 +204,9 @@ public static class GuiScene
 		text.text = pText;
 		if (pKey != null)
 		{
-			Build.Add<Globalizedtk2dTextMesh>(text.gameObject).key = pKey;
+			Globalizedtk2dTextMesh globalized = Build.Add<Globalizedtk2dTextMesh>(text.gameObject);
+			globalized.key = pKey;
+			globalized.EnsureValidated();
 		}
 		return text;
 	}
