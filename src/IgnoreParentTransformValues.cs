@@ -84,9 +84,9 @@ public class IgnoreParentTransformValues : ValidatableMonoBehaviour
 				newScale.z = startScale.z;
 			}
 
-			// Only approximates lossy scale: the per-axis difference is added onto a unit local
+			// Only approximates lossy scale: the per-axis difference is added onto the local
 			// scale, which is exact when the parent scale on that axis is 1.
-			transform.localScale = Vector3.one + newScale - transform.lossyScale;
+			transform.localScale = transform.localScale + newScale - transform.lossyScale;
 		}
 	}
 }

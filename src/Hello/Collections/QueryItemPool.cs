@@ -39,6 +39,7 @@ namespace Hello.Collections
 			if ( pItem.isPooled )
 			{
 				Debug.LogError(" can't return item to pool. is already there");
+				return;
 			}
 			pItem.isPooled = true;
 			_pool.Add(pItem);
