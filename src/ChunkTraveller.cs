@@ -172,6 +172,11 @@ public class ChunkTraveller : MonoBehaviour {
     }
 
     public void FixedUpdate() {
+        if (!inited) {
+            return;
+        }
+
+        PushInCar();
     }
 
     /// <summary>

@@ -15,6 +15,7 @@ public class StateGameWin : UDBaseState {
 	
 	void SetMissionCleared(Mission mission)
 	{
+		mission.SetStarBest();
 		session.playerInfo.AquireAttribute(mission);
 		session.Save();
 	}

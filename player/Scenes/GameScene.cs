@@ -18,7 +18,7 @@ public static class GameScene
 		Build.Add<ChunkTraveller>(traveller);
 		Build.Add<PointOfInterest>(traveller).radius = 8f;
 
-		Vehicles.Player("Quester_1", root.transform, new Vector3(-6f, 1f, 0f), new Vector3(3f, 3f, 7f));
+		Vehicles.Player("Quester_1", root.transform, new Vector3(-6f, 1f, 0f), new Vector3(2.5f, 3f, 7f));
 		Vehicles.Player("Runner", root.transform, new Vector3(6f, 1f, 0f), new Vector3(2f, 2f, 4f));
 		Build.Add<AudioListenerHolder>("AudioListenerHolder", root.transform);
 	}
