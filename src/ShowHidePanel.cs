@@ -21,22 +21,14 @@ public class ShowHidePanel : ValidatableMonoBehaviour
 		HIDING,
 	}
 
-	const string SEQUENCE_IN = "_Sequences/SequenceIn";
-	const string SEQUENCE_OUT = "_Sequences/SequenceOut";
-
 	protected State state;
 
-	private TransitionSequence _sequenceIn;
-	private TransitionSequence _sequenceOut;
-	[NonSerialized] private Action _onTransitionComplete;
-	private float _transitionTime;
+	private Transition _transition = new Transition();
 	[NonSerialized] private bool _hasState;
 
 	protected override void OnValidateComponent(ValidationResultHandler pResultHandler)
 	{
-		// The sequences are optional, so they are looked up without reporting.
-		_sequenceIn = TransitionSequence.Find(transform, SEQUENCE_IN);
-		_sequenceOut = TransitionSequence.Find(transform, SEQUENCE_OUT);
+		_transition.Find(transform);
 
 		// The first validation takes the state from the object as it was built.
 		if (!_hasState)
@@ -52,8 +44,7 @@ public class ShowHidePanel : ValidatableMonoBehaviour
 	public void Show()
 	{
 		EnsureValidated();
-		StopSequences();
-		_onTransitionComplete = null;
+		_transition.Cancel();
 		state = State.SHOW;
 		gameObject.SetActive(true);
 	}
@@ -77,20 +68,13 @@ public class ShowHidePanel : ValidatableMonoBehaviour
 
 		if (state == State.SHOWING && gameObject.activeSelf)
 		{
-			_onTransitionComplete += pOnComplete;
+			_transition.Join(pOnComplete);
 			return;
 		}
 
-		StopSequences();
-		_onTransitionComplete = pOnComplete;
-		_transitionTime = Time.realtimeSinceStartup;
 		state = State.SHOWING;
 		gameObject.SetActive(true);
-
-		if (_sequenceIn != null)
-		{
-			_sequenceIn.Play();
-		}
+		_transition.Begin(true, pOnComplete);
 	}
 
 	/// <summary>
@@ -113,67 +97,26 @@ public class ShowHidePanel : ValidatableMonoBehaviour
 
 		if (state == State.HIDING)
 		{
-			_onTransitionComplete += pOnComplete;
+			_transition.Join(pOnComplete);
 			return;
 		}
 
-		StopSequences();
-		_onTransitionComplete = pOnComplete;
-		_transitionTime = Time.realtimeSinceStartup;
 		state = State.HIDING;
-
-		if (_sequenceOut != null)
-		{
-			_sequenceOut.Play();
-		}
+		_transition.Begin(false, pOnComplete);
 	}
 
 	void Update()
 	{
-		if (state == State.SHOWING && IsFinished(_sequenceIn))
+		if (state == State.SHOWING && _transition.IsFinished(true))
 		{
 			state = State.SHOW;
-			InvokeTransitionComplete();
+			_transition.Complete();
 		}
-		else if (state == State.HIDING && IsFinished(_sequenceOut))
+		else if (state == State.HIDING && _transition.IsFinished(false))
 		{
 			state = State.HIDDEN;
 			gameObject.SetActive(false);
-			InvokeTransitionComplete();
-		}
-	}
-
-	/// <summary>
-	/// A transition takes at least until the next frame, and lasts while its sequence plays.
-	/// </summary>
-	bool IsFinished(TransitionSequence pSequence)
-	{
-		if (Time.realtimeSinceStartup <= _transitionTime)
-		{
-			return false;
-		}
-		return pSequence == null || !pSequence.isPlaying;
-	}
-
-	void StopSequences()
-	{
-		if (_sequenceIn != null)
-		{
-			_sequenceIn.Stop();
-		}
-		if (_sequenceOut != null)
-		{
-			_sequenceOut.Stop();
-		}
-	}
-
-	void InvokeTransitionComplete()
-	{
-		Action callback = _onTransitionComplete;
-		_onTransitionComplete = null;
-		if (callback != null)
-		{
-			callback();
+			_transition.Complete();
 		}
 	}
 }

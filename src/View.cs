@@ -17,25 +17,17 @@ public abstract class View : ValidatableMonoBehaviour
 		TRANSITIONING_OUT,
 	}
 
-	const string SEQUENCE_IN = "_Sequences/SequenceIn";
-	const string SEQUENCE_OUT = "_Sequences/SequenceOut";
-
 	/// <summary>
 	/// HIDING while hidden, SHOWING while transitioning in, SHOW when in, TRANSITIONING_OUT while
 	/// transitioning out.
 	/// </summary>
 	public State state { get; protected set; }
 
-	private TransitionSequence _sequenceIn;
-	private TransitionSequence _sequenceOut;
-	[NonSerialized] private Action _onTransitionComplete;
-	private float _transitionTime;
+	private Transition _transition = new Transition();
 
 	protected sealed override void OnValidateComponent(ValidationResultHandler pResultHandler)
 	{
-		// The sequences are optional, so they are looked up without reporting.
-		_sequenceIn = TransitionSequence.Find(transform, SEQUENCE_IN);
-		_sequenceOut = TransitionSequence.Find(transform, SEQUENCE_OUT);
+		_transition.Find(transform);
 
 		OnValidateView(pResultHandler);
 	}
@@ -82,16 +74,13 @@ public abstract class View : ValidatableMonoBehaviour
 
 		if (state == State.SHOWING)
 		{
-			_onTransitionComplete += pOnComplete;
+			_transition.Join(pOnComplete);
 			return;
 		}
 
 		bool wasHidden = state == State.HIDING;
 
 		EnsureValidated();
-		StopSequences();
-		_onTransitionComplete = pOnComplete;
-		_transitionTime = Time.realtimeSinceStartup;
 		state = State.SHOWING;
 
 		gameObject.SetActive(true);
@@ -100,10 +89,7 @@ public abstract class View : ValidatableMonoBehaviour
 			OnViewEnabled();
 		}
 
-		if (_sequenceIn != null)
-		{
-			_sequenceIn.Play();
-		}
+		_transition.Begin(true, pOnComplete);
 	}
 
 	public void TransitionOut()
@@ -128,19 +114,12 @@ public abstract class View : ValidatableMonoBehaviour
 
 		if (state == State.TRANSITIONING_OUT)
 		{
-			_onTransitionComplete += pOnComplete;
+			_transition.Join(pOnComplete);
 			return;
 		}
 
-		StopSequences();
-		_onTransitionComplete = pOnComplete;
-		_transitionTime = Time.realtimeSinceStartup;
 		state = State.TRANSITIONING_OUT;
-
-		if (_sequenceOut != null)
-		{
-			_sequenceOut.Play();
-		}
+		_transition.Begin(false, pOnComplete);
 	}
 
 	/// <summary>
@@ -150,8 +129,7 @@ public abstract class View : ValidatableMonoBehaviour
 	{
 		bool wasEnabled = state != State.HIDING;
 
-		StopSequences();
-		_onTransitionComplete = null;
+		_transition.Cancel();
 		state = State.HIDING;
 		gameObject.SetActive(false);
 
@@ -163,56 +141,22 @@ public abstract class View : ValidatableMonoBehaviour
 
 	void Update()
 	{
-		if (state == State.SHOWING && IsFinished(_sequenceIn))
+		if (state == State.SHOWING && _transition.IsFinished(true))
 		{
 			state = State.SHOW;
-			InvokeTransitionComplete();
+			_transition.Complete();
 		}
-		else if (state == State.TRANSITIONING_OUT && IsFinished(_sequenceOut))
+		else if (state == State.TRANSITIONING_OUT && _transition.IsFinished(false))
 		{
 			state = State.HIDING;
 			gameObject.SetActive(false);
 			OnViewDisabled();
-			InvokeTransitionComplete();
+			_transition.Complete();
 		}
 
 		if (state == State.SHOWING || state == State.SHOW)
 		{
 			UpdateView();
-		}
-	}
-
-	/// <summary>
-	/// A transition takes at least until the next frame, and lasts while its sequence plays.
-	/// </summary>
-	bool IsFinished(TransitionSequence pSequence)
-	{
-		if (Time.realtimeSinceStartup <= _transitionTime)
-		{
-			return false;
-		}
-		return pSequence == null || !pSequence.isPlaying;
-	}
-
-	void StopSequences()
-	{
-		if (_sequenceIn != null)
-		{
-			_sequenceIn.Stop();
-		}
-		if (_sequenceOut != null)
-		{
-			_sequenceOut.Stop();
-		}
-	}
-
-	void InvokeTransitionComplete()
-	{
-		Action callback = _onTransitionComplete;
-		_onTransitionComplete = null;
-		if (callback != null)
-		{
-			callback();
 		}
 	}
 	#endregion
@@ -297,6 +241,93 @@ internal class TransitionSequence
 		else if (_player != null)
 		{
 			_player.Stop();
+		}
+	}
+}
+
+/// <summary>
+/// The transitions of a View or ShowHidePanel: its optional "_Sequences/SequenceIn" and
+/// "_Sequences/SequenceOut", the callback of the transition under way and when that began.
+/// </summary>
+internal class Transition
+{
+	const string SEQUENCE_IN = "_Sequences/SequenceIn";
+	const string SEQUENCE_OUT = "_Sequences/SequenceOut";
+
+	private TransitionSequence _sequenceIn;
+	private TransitionSequence _sequenceOut;
+	private Action _onComplete;
+	private float _startTime;
+
+	/// <summary>
+	/// Looks up the sequences below pRoot; they are optional, so a miss is not reported.
+	/// </summary>
+	public void Find(Transform pRoot)
+	{
+		_sequenceIn = TransitionSequence.Find(pRoot, SEQUENCE_IN);
+		_sequenceOut = TransitionSequence.Find(pRoot, SEQUENCE_OUT);
+	}
+
+	/// <summary>
+	/// Starts a transition in or out, replacing the one under way; pOnComplete (may be null) runs
+	/// when it finishes.
+	/// </summary>
+	public void Begin(bool pIn, Action pOnComplete)
+	{
+		Cancel();
+		_onComplete = pOnComplete;
+		_startTime = Time.realtimeSinceStartup;
+
+		TransitionSequence sequence = pIn ? _sequenceIn : _sequenceOut;
+		if (sequence != null)
+		{
+			sequence.Play();
+		}
+	}
+
+	/// <summary>
+	/// pOnComplete runs too when the transition under way finishes.
+	/// </summary>
+	public void Join(Action pOnComplete)
+	{
+		_onComplete += pOnComplete;
+	}
+
+	/// <summary>
+	/// Stops the sequences and drops the callback.
+	/// </summary>
+	public void Cancel()
+	{
+		if (_sequenceIn != null)
+		{
+			_sequenceIn.Stop();
+		}
+		if (_sequenceOut != null)
+		{
+			_sequenceOut.Stop();
+		}
+		_onComplete = null;
+	}
+
+	/// <summary>
+	/// A transition takes at least until the next frame, and lasts while its sequence plays.
+	/// </summary>
+	public bool IsFinished(bool pIn)
+	{
+		TransitionSequence sequence = pIn ? _sequenceIn : _sequenceOut;
+		return Time.realtimeSinceStartup > _startTime && (sequence == null || !sequence.isPlaying);
+	}
+
+	/// <summary>
+	/// Runs the callback once.
+	/// </summary>
+	public void Complete()
+	{
+		Action callback = _onComplete;
+		_onComplete = null;
+		if (callback != null)
+		{
+			callback();
 		}
 	}
 }
