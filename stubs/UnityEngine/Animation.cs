@@ -7,11 +7,8 @@ namespace UnityEngine
 	/// <summary>What an animation does at the end of its clip.</summary>
 	public enum WrapMode
 	{
-		/// <summary>Whatever the clip or Animation says; in the end Once.</summary>
+		/// <summary>Whatever the clip or Animation says; in the end it stops at the end and rewinds.</summary>
 		Default = 0,
-		/// <summary>Stops at the end and rewinds.</summary>
-		Once = 1,
-		Clamp = 1,
 		Loop = 2,
 		PingPong = 4,
 		/// <summary>Stays playing on the last frame.</summary>
@@ -46,7 +43,6 @@ namespace UnityEngine
 	/// </summary>
 	public class AnimationState
 	{
-		private readonly string _name;
 		private readonly AnimationClip _clip;
 		private readonly Animation _animation;
 		private bool _enabled;
@@ -56,21 +52,13 @@ namespace UnityEngine
 		private float _weight;
 		private WrapMode _wrapMode = WrapMode.Default;
 
-		internal AnimationState(Animation pAnimation, AnimationClip pClip, string pName)
+		internal AnimationState(Animation pAnimation, AnimationClip pClip)
 		{
 			_animation = pAnimation;
 			_clip = pClip;
-			_name = pName;
 		}
 
-		public string name { get { return _name; } }
-		public AnimationClip clip { get { return _clip; } }
 		public float length { get { return _clip != null ? _clip.length : 0f; } }
-		public float speed
-		{
-			get { return _speed; }
-			set { Freeze(); _speed = value; }
-		}
 		public float weight { get { return _weight; } set { _weight = value; } }
 		/// <summary>This state's mode, else the clip's, else the Animation's.</summary>
 		public WrapMode wrapMode
@@ -100,11 +88,6 @@ namespace UnityEngine
 		{
 			get { Refresh(); return RawTime(); }
 			set { _time = value; _stamp = Time.time; }
-		}
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
 		}
 
 		private float RawTime() { return _enabled ? _time + (Time.time - _stamp) * _speed : _time; }
@@ -140,33 +123,18 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Legacy animation: named clips, each with an AnimationState. Playing a clip stops the others; there are no
-	/// curves, so nothing moves and a cross-fade switches at once. playAutomatically is stored only: nothing
-	/// starts a clip but Play.
+	/// curves, so nothing moves and a cross-fade switches at once. Nothing starts a clip but Play.
 	/// </summary>
-	public class Animation : Behaviour, System.Collections.IEnumerable
+	public class Animation : Behaviour
 	{
-		private AnimationClip _clip;
-		private bool _playAutomatically = true;
 		private WrapMode _wrapMode = WrapMode.Default;
 		// Clips and their names: arrays replaced on change, so a copied component never shares a change.
 		private AnimationClip[] _clips = new AnimationClip[0];
 		private string[] _clipNames = new string[0];
 		// Built on demand by this component itself (a copy rebuilds its own).
 		private Dictionary<string, AnimationState> _states;
-		private List<AnimationState> _order;
 		private Animation _statesOwner;
 
-		/// <summary>The default clip (Play() with no name); setting it also adds it under its name.</summary>
-		public AnimationClip clip
-		{
-			get { return _clip; }
-			set
-			{
-				_clip = value;
-				if (value != null && this[value.name] == null) AddClip(value, value.name);
-			}
-		}
-		public bool playAutomatically { get { return _playAutomatically; } set { _playAutomatically = value; } }
 		public WrapMode wrapMode { get { return _wrapMode; } set { _wrapMode = value; } }
 
 		private Dictionary<string, AnimationState> States()
@@ -174,7 +142,6 @@ namespace UnityEngine
 			if (_states == null || !ReferenceEquals(_statesOwner, this))
 			{
 				_states = new Dictionary<string, AnimationState>();
-				_order = new List<AnimationState>();
 				_statesOwner = this;
 				for (int i = 0; i < _clips.Length; i++) AddState(_clips[i], _clipNames[i]);
 			}
@@ -182,11 +149,7 @@ namespace UnityEngine
 		}
 		private void AddState(AnimationClip pClip, string pName)
 		{
-			AnimationState state = new AnimationState(this, pClip, pName);
-			AnimationState old;
-			if (_states.TryGetValue(pName, out old)) _order.Remove(old);
-			_states[pName] = state;
-			_order.Add(state);
+			_states[pName] = new AnimationState(this, pClip);
 		}
 
 		public void AddClip(AnimationClip pClip, string pNewName)
@@ -209,7 +172,6 @@ namespace UnityEngine
 			States();
 			AddState(pClip, pNewName);
 		}
-		public int GetClipCount() { return _clips.Length; }
 
 		/// <summary>The state of the clip with that name, or null.</summary>
 		public AnimationState this[string pName]
@@ -221,13 +183,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The states, in the order their clips were added.</summary>
-		public System.Collections.IEnumerator GetEnumerator()
-		{
-			States();
-			return new List<AnimationState>(_order).GetEnumerator();
-		}
-
 		/// <summary>True while any clip plays.</summary>
 		public bool isPlaying
 		{
@@ -237,17 +192,7 @@ namespace UnityEngine
 				return false;
 			}
 		}
-		public bool IsPlaying(string pName)
-		{
-			AnimationState state = this[pName];
-			return state != null && state.enabled;
-		}
 
-		/// <summary>Plays the default clip.</summary>
-		public bool Play()
-		{
-			return _clip != null && Play(_clip.name);
-		}
 		/// <summary>Plays the named clip and stops the others; a clip already playing goes on without rewinding.</summary>
 		public bool Play(string pAnimation)
 		{
@@ -271,22 +216,6 @@ namespace UnityEngine
 			Play(pAnimation);
 		}
 
-		/// <summary>Stops and rewinds every clip.</summary>
-		public void Stop()
-		{
-			foreach (AnimationState state in States().Values) state.Stop();
-		}
-		public void Stop(string pName)
-		{
-			AnimationState state = this[pName];
-			if (state != null) state.Stop();
-		}
-		public void Rewind(string pName)
-		{
-			AnimationState state = this[pName];
-			if (state != null) state.time = 0f;
-		}
-
 		/// <summary>Brings every state up to date (ended clips stop). There are no curves, so no pose is applied.</summary>
 		public void Sample()
 		{
@@ -295,22 +224,17 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Mecanim animator without a state machine: it keeps the parameters set on it (a trigger stays set until
-	/// ResetTrigger) and knows the names of the states the host declared with AddState.
+	/// Mecanim animator without a state machine: it keeps the parameters set on it (a trigger stays set) and knows the
+	/// names of the states the host declared with AddState.
 	/// </summary>
 	public class Animator : Behaviour
 	{
 		// Declared states: replaced on change so a copied component never shares a change.
 		private string[] _stateNames = new string[0];
 		private int[] _stateLayers = new int[0];
-		private float _speed = 1f;
 		// Parameters belong to this component itself; a copy starts with none, as a fresh Animator would.
 		private Dictionary<int, bool> _bools;
-		private Dictionary<int, float> _floats;
-		private Dictionary<int, int> _ints;
 		private Animator _paramsOwner;
-
-		public float speed { get { return _speed; } set { _speed = value; } }
 
 		/// <summary>Host-facing: declares a state called pName on layer pLayer (0 = "Base Layer").</summary>
 		public void AddState(string pName, int pLayer = 0)
@@ -322,8 +246,6 @@ namespace UnityEngine
 			_stateNames = names.ToArray();
 			_stateLayers = layers.ToArray();
 		}
-		/// <summary>The declared states' names.</summary>
-		public string[] stateNames { get { return (string[])_stateNames.Clone(); } }
 
 		/// <summary>True when layer pLayer has a state whose name (or "Base Layer.name" on layer 0) hashes to pStateID.</summary>
 		public bool HasState(int pLayer, int pStateID)
@@ -353,8 +275,6 @@ namespace UnityEngine
 		{
 			if (_bools != null && ReferenceEquals(_paramsOwner, this)) return;
 			_bools = new Dictionary<int, bool>();
-			_floats = new Dictionary<int, float>();
-			_ints = new Dictionary<int, int>();
 			_paramsOwner = this;
 		}
 
@@ -369,29 +289,6 @@ namespace UnityEngine
 			return _bools.TryGetValue(pId, out value) && value;
 		}
 		public void SetTrigger(string pName) { SetBool(pName, true); }
-		public void SetTrigger(int pId) { SetBool(pId, true); }
-		public void ResetTrigger(string pName) { SetBool(pName, false); }
-		public void ResetTrigger(int pId) { SetBool(pId, false); }
-
-		public void SetFloat(string pName, float pValue) { SetFloat(StringToHash(pName), pValue); }
-		public void SetFloat(int pId, float pValue) { Params(); _floats[pId] = pValue; }
-		public float GetFloat(string pName) { return GetFloat(StringToHash(pName)); }
-		public float GetFloat(int pId)
-		{
-			Params();
-			float value;
-			return _floats.TryGetValue(pId, out value) ? value : 0f;
-		}
-
-		public void SetInteger(string pName, int pValue) { SetInteger(StringToHash(pName), pValue); }
-		public void SetInteger(int pId, int pValue) { Params(); _ints[pId] = pValue; }
-		public int GetInteger(string pName) { return GetInteger(StringToHash(pName)); }
-		public int GetInteger(int pId)
-		{
-			Params();
-			int value;
-			return _ints.TryGetValue(pId, out value) ? value : 0;
-		}
 	}
 
 	/// <summary>
@@ -405,18 +302,13 @@ namespace UnityEngine
 		private bool _playing;
 		private bool _paused;
 		private float _startTime;
-		private int _particleCount;
 
 		public bool loop { get { return _loop; } set { _loop = value; } }
-		public float duration { get { return _duration; } set { _duration = value; } }
-		public int particleCount { get { return _particleCount; } }
 
 		public bool isPlaying
 		{
 			get { return _playing && !_paused && (_loop || Time.time - _startTime < _duration); }
 		}
-		public bool isPaused { get { return _paused; } }
-		public bool isStopped { get { return !isPlaying && !_paused; } }
 
 		public void Play(bool pWithChildren = true)
 		{
@@ -434,23 +326,6 @@ namespace UnityEngine
 				system._playing = false;
 				system._paused = false;
 			}
-		}
-		public void Pause(bool pWithChildren = true)
-		{
-			foreach (ParticleSystem system in Systems(pWithChildren))
-			{
-				if (system.isPlaying) system._paused = true;
-			}
-		}
-		/// <summary>Removes every particle.</summary>
-		public void Clear(bool pWithChildren = true)
-		{
-			foreach (ParticleSystem system in Systems(pWithChildren)) system._particleCount = 0;
-		}
-		/// <summary>Adds pCount particles at once.</summary>
-		public void Emit(int pCount)
-		{
-			_particleCount += Math.Max(0, pCount);
 		}
 
 		private ParticleSystem[] Systems(bool pWithChildren)

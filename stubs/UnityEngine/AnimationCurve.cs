@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine, written for this project from the game's callers (not Unity's code).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -49,7 +48,6 @@ namespace UnityEngine
 			}
 		}
 		public int length { get { return Keys().Length; } }
-		public Keyframe this[int pIndex] { get { return Keys()[pIndex]; } }
 
 		private Keyframe[] Keys() { return m_Keys ?? (m_Keys = new Keyframe[0]); }
 
@@ -63,52 +61,6 @@ namespace UnityEngine
 		public static AnimationCurve EaseInOut(float pTimeStart, float pValueStart, float pTimeEnd, float pValueEnd)
 		{
 			return new AnimationCurve(new Keyframe(pTimeStart, pValueStart, 0f, 0f), new Keyframe(pTimeEnd, pValueEnd, 0f, 0f));
-		}
-
-		/// <summary>Adds a key; returns its index, or -1 when a key already sits at that time.</summary>
-		public int AddKey(Keyframe pKey)
-		{
-			List<Keyframe> list = new List<Keyframe>(Keys());
-			int index = 0;
-			while (index < list.Count && list[index].time < pKey.time) index++;
-			if (index < list.Count && list[index].time == pKey.time) return -1;
-			list.Insert(index, pKey);
-			m_Keys = list.ToArray();
-			return index;
-		}
-		/// <summary>Adds a key whose tangents follow its neighbours (slope between them).</summary>
-		public int AddKey(float pTime, float pValue)
-		{
-			int index = AddKey(new Keyframe(pTime, pValue));
-			if (index >= 0) SmoothTangents(index);
-			return index;
-		}
-		public int MoveKey(int pIndex, Keyframe pKey)
-		{
-			RemoveKey(pIndex);
-			return AddKey(pKey);
-		}
-		public void RemoveKey(int pIndex)
-		{
-			List<Keyframe> list = new List<Keyframe>(Keys());
-			list.RemoveAt(pIndex);
-			m_Keys = list.ToArray();
-		}
-
-		private void SmoothTangents(int pIndex)
-		{
-			Keyframe[] k = Keys();
-			Keyframe key = k[pIndex];
-			float slope = 0f;
-			if (pIndex > 0 && pIndex < k.Length - 1)
-				slope = (k[pIndex + 1].value - k[pIndex - 1].value) / (k[pIndex + 1].time - k[pIndex - 1].time);
-			else if (pIndex > 0)
-				slope = (key.value - k[pIndex - 1].value) / (key.time - k[pIndex - 1].time);
-			else if (pIndex < k.Length - 1)
-				slope = (k[pIndex + 1].value - key.value) / (k[pIndex + 1].time - key.time);
-			key.inTangent = slope;
-			key.outTangent = slope;
-			k[pIndex] = key;
 		}
 
 		public float Evaluate(float pTime)

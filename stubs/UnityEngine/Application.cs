@@ -18,12 +18,6 @@ namespace UnityEngine
 			get { return false; }
 		}
 
-		/// <summary>The scene last loaded non-additively.</summary>
-		public static string loadedLevelName
-		{
-			get { return StandIn.loadedScene; }
-		}
-
 		/// <summary>Only records the request: StandIn.quitRequested becomes true.</summary>
 		public static void Quit()
 		{
@@ -57,10 +51,5 @@ namespace UnityEngine
 	public class AsyncOperation
 	{
 		public bool isDone { get; internal set; }
-
-		public float progress
-		{
-			get { return isDone ? 1f : 0f; }
-		}
 	}
 }

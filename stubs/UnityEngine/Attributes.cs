@@ -20,11 +20,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
-		public readonly string componentMenu;
-
 		public AddComponentMenu(string pMenuName)
 		{
-			componentMenu = pMenuName;
 		}
 	}
 
@@ -50,11 +47,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public sealed class ContextMenu : Attribute
 	{
-		public readonly string menuItem;
-
 		public ContextMenu(string pItemName)
 		{
-			menuItem = pItemName;
 		}
 	}
 
@@ -71,13 +65,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
 	public sealed class RangeAttribute : PropertyAttribute
 	{
-		public readonly float min;
-		public readonly float max;
-
 		public RangeAttribute(float pMin, float pMax)
 		{
-			min = pMin;
-			max = pMax;
 		}
 	}
 

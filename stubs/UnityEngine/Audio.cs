@@ -32,20 +32,16 @@ namespace UnityEngine
 		private float _volume = 1f;
 		private float _pitch = 1f;
 		private bool _loop;
-		private bool _mute;
 		private bool _playOnAwake = true;
 		private bool _playing;
 		private bool _paused;
 		private float _startTime;
-		private float _pausedElapsed;
 		private float _oneShotsEnd = float.NegativeInfinity;
 
 		public AudioClip clip { get { return _clip; } set { _clip = value; } }
 		/// <summary>Clamped to [0, 1].</summary>
 		public float volume { get { return _volume; } set { _volume = Mathf.Clamp01(value); } }
-		public float pitch { get { return _pitch; } set { _pitch = value; } }
 		public bool loop { get { return _loop; } set { _loop = value; } }
-		public bool mute { get { return _mute; } set { _mute = value; } }
 		public bool playOnAwake { get { return _playOnAwake; } set { _playOnAwake = value; } }
 
 		public bool isPlaying
@@ -56,24 +52,6 @@ namespace UnityEngine
 				if (!_playing || _paused || _clip == null) return false;
 				if (_loop) return true;
 				return Time.time - _startTime < Duration(_clip);
-			}
-		}
-
-		/// <summary>Seconds into the clip.</summary>
-		public float time
-		{
-			get
-			{
-				if (!_playing || _clip == null) return 0f;
-				float elapsed = (_paused ? _pausedElapsed : Time.time - _startTime) * Math.Abs(_pitch);
-				if (_loop && _clip.length > 0f) return Mathf.Repeat(elapsed, _clip.length);
-				return Math.Min(elapsed, _clip.length);
-			}
-			set
-			{
-				float elapsed = _pitch == 0f ? 0f : value / Math.Abs(_pitch);
-				if (_paused) _pausedElapsed = elapsed;
-				else _startTime = Time.time - elapsed;
 			}
 		}
 
@@ -96,33 +74,13 @@ namespace UnityEngine
 			_paused = false;
 			_oneShotsEnd = float.NegativeInfinity;
 		}
-		public void Pause()
-		{
-			if (!_playing || _paused) return;
-			_paused = true;
-			_pausedElapsed = Time.time - _startTime;
-		}
-		public void UnPause()
-		{
-			if (!_paused) return;
-			_paused = false;
-			_startTime = Time.time - _pausedElapsed;
-		}
-		/// <summary>Plays pClip over whatever plays, without changing clip; the source is playing until it ends.</summary>
-		public void PlayOneShot(AudioClip pClip, float pVolumeScale = 1f)
-		{
-			if (pClip == null) return;
-			_oneShotsEnd = Math.Max(_oneShotsEnd, Time.time + Duration(pClip));
-		}
 	}
 
-	/// <summary>The ears of the scene; pause and volume apply to every source.</summary>
+	/// <summary>The ears of the scene; pause applies to every source.</summary>
 	public class AudioListener : Behaviour
 	{
 		private static bool _pause;
-		private static float _volume = 1f;
 
 		public static bool pause { get { return _pause; } set { _pause = value; } }
-		public static float volume { get { return _volume; } set { _volume = value; } }
 	}
 }

@@ -34,11 +34,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return _enabled && _gameObject != null && _gameObject.activeInHierarchy; }
-		}
 	}
 
 	/// <summary>
@@ -98,11 +93,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void print(object pMessage)
-		{
-			Debug.Log(pMessage);
-		}
-
 		#region Coroutines
 		/// <summary>
 		/// Runs pRoutine at once up to its first yield, then once a frame after Update. `yield return null`
@@ -133,28 +123,6 @@ namespace UnityEngine
 			return coroutine;
 		}
 
-		public void StopCoroutine(IEnumerator pRoutine)
-		{
-			if (_coroutines != null)
-			{
-				foreach (Coroutine c in _coroutines)
-				{
-					if (c._routine == pRoutine)
-					{
-						c._done = true;
-					}
-				}
-			}
-		}
-
-		public void StopCoroutine(Coroutine pRoutine)
-		{
-			if (pRoutine != null && pRoutine._owner == this)
-			{
-				pRoutine._done = true;
-			}
-		}
-
 		public void StopAllCoroutines()
 		{
 			if (_coroutines != null)
@@ -175,7 +143,6 @@ namespace UnityEngine
 	public sealed class Coroutine
 	{
 		internal readonly MonoBehaviour _owner;
-		internal readonly IEnumerator _routine;
 		readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
 		Coroutine _waitFor;
 		AsyncOperation _waitOperation;
@@ -186,7 +153,6 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour pOwner, IEnumerator pRoutine)
 		{
 			_owner = pOwner;
-			_routine = pRoutine;
 			_stack.Push(pRoutine);
 		}
 

@@ -48,9 +48,6 @@ namespace UnityEngine
 			get { return _aspectSet ? _aspect : (float)pixelWidth / pixelHeight; }
 			set { _aspect = value; _aspectSet = true; }
 		}
-		public void ResetAspect() { _aspectSet = false; }
-		public float nearClipPlane { get { return _nearClipPlane; } set { _nearClipPlane = value; } }
-		public float farClipPlane { get { return _farClipPlane; } set { _farClipPlane = value; } }
 		public bool orthographic { get { return _orthographic; } set { _orthographic = value; } }
 		/// <summary>Half the view's height in world units when orthographic.</summary>
 		public float orthographicSize { get { return _orthographicSize; } set { _orthographicSize = value; } }
@@ -76,8 +73,6 @@ namespace UnityEngine
 				_projectionSet = true;
 			}
 		}
-		/// <summary>Goes back to the projection made from the settings.</summary>
-		public void ResetProjectionMatrix() { _projectionSet = false; }
 
 		/// <summary>World to view space (camera looking down -z).</summary>
 		public Matrix4x4 worldToCameraMatrix
@@ -118,15 +113,6 @@ namespace UnityEngine
 		/// <summary>Screen pixels (0,0 bottom left) with z in world units in front of the camera.</summary>
 		public Vector3 ScreenToWorldPoint(Vector3 pPosition) { return ViewportToWorldPoint(ScreenToViewportPoint(pPosition)); }
 		public Vector3 WorldToScreenPoint(Vector3 pPosition) { return ViewportToScreenPoint(WorldToViewportPoint(pPosition)); }
-
-		/// <summary>A ray from the near plane through the viewport point.</summary>
-		public Ray ViewportPointToRay(Vector3 pPosition)
-		{
-			Vector3 start = ViewportToWorldPoint(new Vector3(pPosition.x, pPosition.y, _nearClipPlane));
-			Vector3 end = ViewportToWorldPoint(new Vector3(pPosition.x, pPosition.y, _farClipPlane));
-			return new Ray(start, end - start);
-		}
-		public Ray ScreenPointToRay(Vector3 pPosition) { return ViewportPointToRay(ScreenToViewportPoint(pPosition)); }
 		#endregion
 	}
 }

@@ -14,8 +14,6 @@ namespace UnityEngine
 		public float a;
 
 		public Color(float pR, float pG, float pB, float pA) { r = pR; g = pG; b = pB; a = pA; }
-		/// <summary>Opaque colour (alpha 1).</summary>
-		public Color(float pR, float pG, float pB) { r = pR; g = pG; b = pB; a = 1f; }
 
 		#region Named colours
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
@@ -25,40 +23,8 @@ namespace UnityEngine
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 		public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
 		public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
-		public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 		#endregion
-
-		public float this[int pIndex]
-		{
-			get
-			{
-				switch (pIndex)
-				{
-					case 0: return r;
-					case 1: return g;
-					case 2: return b;
-					case 3: return a;
-					default: throw new IndexOutOfRangeException("Invalid Color index!");
-				}
-			}
-			set
-			{
-				switch (pIndex)
-				{
-					case 0: r = value; break;
-					case 1: g = value; break;
-					case 2: b = value; break;
-					case 3: a = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Color index!");
-				}
-			}
-		}
-
-		/// <summary>Perceived brightness.</summary>
-		public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
 
 		/// <summary>Per-channel linear interpolation with t clamped to [0, 1].</summary>
 		public static Color Lerp(Color pA, Color pB, float pT)
@@ -69,10 +35,7 @@ namespace UnityEngine
 
 		public static Color operator +(Color pA, Color pB) { return new Color(pA.r + pB.r, pA.g + pB.g, pA.b + pB.b, pA.a + pB.a); }
 		public static Color operator -(Color pA, Color pB) { return new Color(pA.r - pB.r, pA.g - pB.g, pA.b - pB.b, pA.a - pB.a); }
-		public static Color operator *(Color pA, Color pB) { return new Color(pA.r * pB.r, pA.g * pB.g, pA.b * pB.b, pA.a * pB.a); }
 		public static Color operator *(Color pA, float pB) { return new Color(pA.r * pB, pA.g * pB, pA.b * pB, pA.a * pB); }
-		public static Color operator *(float pB, Color pA) { return new Color(pA.r * pB, pA.g * pB, pA.b * pB, pA.a * pB); }
-		public static Color operator /(Color pA, float pB) { return new Color(pA.r / pB, pA.g / pB, pA.b / pB, pA.a / pB); }
 		/// <summary>Approximate, like the vectors.</summary>
 		public static bool operator ==(Color pA, Color pB)
 		{

@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine, written for this project from the game's calls (not Unity's code):
 // Component, the base of everything attached to a GameObject, with its forwards to the object.
-using System;
 
 namespace UnityEngine
 {
 	/// <summary>
-	/// Something attached to a GameObject. Its name and tag are the object's.
+	/// Something attached to a GameObject. Its name is the object's.
 	/// </summary>
 	public class Component : Object
 	{
@@ -19,12 +18,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return _gameObject.transform; }
-		}
-
-		public string tag
-		{
-			get { return _gameObject.tag; }
-			set { _gameObject.tag = value; }
 		}
 
 		internal override string GetName()
@@ -45,24 +38,9 @@ namespace UnityEngine
 		}
 
 		#region GetComponent family (forwards to the object)
-		public Component GetComponent(Type pType)
-		{
-			return _gameObject.GetComponent(pType);
-		}
-
 		public T GetComponent<T>()
 		{
 			return _gameObject.GetComponent<T>();
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return _gameObject.GetComponents<T>();
-		}
-
-		public Component[] GetComponents(Type pType)
-		{
-			return _gameObject.GetComponents(pType);
 		}
 
 		/// <summary>
@@ -88,16 +66,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Messages
-		public void SendMessage(string pMethodName)
-		{
-			_gameObject.SendMessage(pMethodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string pMethodName, object pValue)
-		{
-			_gameObject.SendMessage(pMethodName, pValue, SendMessageOptions.RequireReceiver);
-		}
-
 		public void SendMessage(string pMethodName, SendMessageOptions pOptions)
 		{
 			_gameObject.SendMessage(pMethodName, null, pOptions);
@@ -115,8 +83,6 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 		#endregion
 	}
 }

@@ -9,11 +9,6 @@ namespace UnityEngine
 	/// </summary>
 	public static class Debug
 	{
-		public static bool isDebugBuild
-		{
-			get { return true; }
-		}
-
 		public static void Log(object pMessage)
 		{
 			Write("[log] ", pMessage);
@@ -46,11 +41,6 @@ namespace UnityEngine
 
 		/// <summary>Editor drawing: nothing here.</summary>
 		public static void DrawRay(Vector3 pStart, Vector3 pDirection, Color pColor)
-		{
-		}
-
-		/// <summary>Pauses the editor: nothing here.</summary>
-		public static void Break()
 		{
 		}
 	}

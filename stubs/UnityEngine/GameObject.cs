@@ -18,10 +18,6 @@ namespace UnityEngine
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string pName)
 		{
 			_name = pName;
@@ -162,19 +158,6 @@ namespace UnityEngine
 			return result.ToArray();
 		}
 
-		public Component[] GetComponents(Type pType)
-		{
-			var result = new List<Component>();
-			foreach (Component c in _components)
-			{
-				if (!c._destroyed && pType.IsInstanceOfType(c))
-				{
-					result.Add(c);
-				}
-			}
-			return result.ToArray();
-		}
-
 		void AddComponents<T>(List<T> pResult)
 		{
 			foreach (Component c in _components)
@@ -197,11 +180,6 @@ namespace UnityEngine
 				CollectInChildren(this, found, false, true);
 			}
 			return found.Count > 0 ? found[0] : default(T);
-		}
-
-		public T[] GetComponentsInChildren<T>()
-		{
-			return GetComponentsInChildren<T>(false);
 		}
 
 		/// <summary>
@@ -242,16 +220,6 @@ namespace UnityEngine
 			SendMessage(pMethodName, null, SendMessageOptions.RequireReceiver);
 		}
 
-		public void SendMessage(string pMethodName, object pValue)
-		{
-			SendMessage(pMethodName, pValue, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string pMethodName, SendMessageOptions pOptions)
-		{
-			SendMessage(pMethodName, null, pOptions);
-		}
-
 		/// <summary>
 		/// Calls the method named pMethodName (any visibility, no parameter or one) on every behaviour of
 		/// this object that has it.
@@ -271,16 +239,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + pMethodName + " has no receiver on " + _name);
 			}
 		}
-		#endregion
-
-		#region Unity 4 shortcuts
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 		#endregion
 
 		#region Find

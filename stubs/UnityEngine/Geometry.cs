@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine, written for this project from the game's callers (not Unity's code).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -19,12 +18,6 @@ namespace UnityEngine
 
 		public Vector3 origin { get { return _origin; } set { _origin = value; } }
 		public Vector3 direction { get { return _direction; } set { _direction = value.normalized; } }
-		public Vector3 GetPoint(float pDistance) { return _origin + _direction * pDistance; }
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "Origin: {0}, Dir: {1}", _origin, _direction);
-		}
 	}
 
 	/// <summary>A plane: Dot(normal, p) + distance == 0 for points p on it; the normal side is positive.</summary>
@@ -38,26 +31,13 @@ namespace UnityEngine
 			_normal = pInNormal.normalized;
 			_distance = -Vector3.Dot(_normal, pInPoint);
 		}
-		public Plane(Vector3 pInNormal, float pD)
-		{
-			_normal = pInNormal.normalized;
-			_distance = pD;
-		}
-		public Plane(Vector3 pA, Vector3 pB, Vector3 pC)
-		{
-			_normal = Vector3.Cross(pB - pA, pC - pA).normalized;
-			_distance = -Vector3.Dot(_normal, pA);
-		}
 
 		public Vector3 normal { get { return _normal; } set { _normal = value; } }
-		public float distance { get { return _distance; } set { _distance = value; } }
 
-		public void SetNormalAndPosition(Vector3 pInNormal, Vector3 pInPoint) { this = new Plane(pInNormal, pInPoint); }
 		/// <summary>Signed distance: positive on the normal's side.</summary>
 		public float GetDistanceToPoint(Vector3 pPoint) { return Vector3.Dot(_normal, pPoint) + _distance; }
 		/// <summary>True when the point is on the normal's side.</summary>
 		public bool GetSide(Vector3 pPoint) { return GetDistanceToPoint(pPoint) > 0f; }
-		public bool SameSide(Vector3 pA, Vector3 pB) { return GetSide(pA) == GetSide(pB); }
 
 		/// <summary>
 		/// Distance along the ray to the plane in pEnter. False when the ray is parallel (pEnter 0) or the plane is
@@ -83,14 +63,10 @@ namespace UnityEngine
 		internal Vector3 _point;
 		internal Vector3 _normal;
 		internal float _distance;
-		internal Collider _collider;
 
 		public Vector3 point { get { return _point; } set { _point = value; } }
 		public Vector3 normal { get { return _normal; } set { _normal = value; } }
 		public float distance { get { return _distance; } set { _distance = value; } }
-		public Collider collider { get { return _collider; } }
-		public Transform transform { get { return _collider != null ? _collider.transform : null; } }
-		public Rigidbody rigidbody { get { return _collider != null ? _collider.attachedRigidbody : null; } }
 	}
 
 	/// <summary>A bit mask of layers (bit n = layer n).</summary>
@@ -115,15 +91,8 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		internal Vector3 _point;
-		internal Vector3 _normal;
-		internal Collider _thisCollider;
-		internal Collider _otherCollider;
 
 		public Vector3 point { get { return _point; } }
-		/// <summary>Points from the other collider towards this one.</summary>
-		public Vector3 normal { get { return _normal; } }
-		public Collider thisCollider { get { return _thisCollider; } }
-		public Collider otherCollider { get { return _otherCollider; } }
 	}
 
 	/// <summary>An axis-aligned box (center and extents).</summary>
@@ -139,9 +108,6 @@ namespace UnityEngine
 			_extents = pSize * 0.5f;
 		}
 
-		public Vector3 center { get { return _center; } set { _center = value; } }
-		public Vector3 size { get { return _extents * 2f; } set { _extents = value * 0.5f; } }
-		public Vector3 extents { get { return _extents; } set { _extents = value; } }
 		public Vector3 min { get { return _center - _extents; } set { SetMinMax(value, max); } }
 		public Vector3 max { get { return _center + _extents; } set { SetMinMax(min, value); } }
 
@@ -149,27 +115,6 @@ namespace UnityEngine
 		{
 			_extents = (pMax - pMin) * 0.5f;
 			_center = pMin + _extents;
-		}
-		public void Encapsulate(Vector3 pPoint) { SetMinMax(Vector3.Min(min, pPoint), Vector3.Max(max, pPoint)); }
-		public void Encapsulate(Bounds pBounds)
-		{
-			Encapsulate(pBounds.min);
-			Encapsulate(pBounds.max);
-		}
-		public void Expand(float pAmount) { _extents += new Vector3(pAmount, pAmount, pAmount) * 0.5f; }
-		public bool Contains(Vector3 pPoint)
-		{
-			Vector3 lo = min, hi = max;
-			return pPoint.x >= lo.x && pPoint.x <= hi.x && pPoint.y >= lo.y && pPoint.y <= hi.y && pPoint.z >= lo.z && pPoint.z <= hi.z;
-		}
-		public bool Intersects(Bounds pBounds)
-		{
-			Vector3 lo = min, hi = max, olo = pBounds.min, ohi = pBounds.max;
-			return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
-		}
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}", _center, _extents);
 		}
 	}
 }

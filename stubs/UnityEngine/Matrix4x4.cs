@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine, written for this project from the game's callers (not Unity's code).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -9,7 +8,7 @@ namespace UnityEngine
 	/// copies by value. The single index is column-major (index = row + column * 4), as in Unity.
 	/// </summary>
 	[Serializable]
-	public struct Matrix4x4 : IEquatable<Matrix4x4>
+	public struct Matrix4x4
 	{
 		public float m00, m10, m20, m30;
 		public float m01, m11, m21, m31;
@@ -58,7 +57,6 @@ namespace UnityEngine
 				return m;
 			}
 		}
-		public bool isIdentity { get { return Equals(identity); } }
 
 		#region Builders
 		/// <summary>Translation, then rotation, then scale: M * p = pPos + pRot * Scale(pScale, p).</summary>
@@ -74,7 +72,6 @@ namespace UnityEngine
 			m.m03 = pPos.x; m.m13 = pPos.y; m.m23 = pPos.z;
 			return m;
 		}
-		public void SetTRS(Vector3 pPos, Quaternion pRot, Vector3 pScale) { this = TRS(pPos, pRot, pScale); }
 
 		public static Matrix4x4 Scale(Vector3 pScale)
 		{
@@ -111,24 +108,8 @@ namespace UnityEngine
 		#endregion
 
 		#region Algebra
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 t = new Matrix4x4();
-				for (int r = 0; r < 4; r++)
-					for (int c = 0; c < 4; c++)
-						t[r, c] = this[c, r];
-				return t;
-			}
-		}
-
-		public float determinant { get { float det; Invert(this, out det); return det; } }
-
 		/// <summary>The inverse, or the zero matrix when this one is singular.</summary>
 		public Matrix4x4 inverse { get { float det; return Invert(this, out det); } }
-		public static Matrix4x4 Inverse(Matrix4x4 pM) { return pM.inverse; }
-		public static Matrix4x4 Transpose(Matrix4x4 pM) { return pM.transpose; }
 
 		/// <summary>Gauss-Jordan elimination with partial pivoting, in doubles.</summary>
 		private static Matrix4x4 Invert(Matrix4x4 pM, out float pDeterminant)
@@ -200,36 +181,6 @@ namespace UnityEngine
 				m10 * pPoint.x + m11 * pPoint.y + m12 * pPoint.z + m13,
 				m20 * pPoint.x + m21 * pPoint.y + m22 * pPoint.z + m23);
 		}
-		/// <summary>Transforms a direction (no translation).</summary>
-		public Vector3 MultiplyVector(Vector3 pVector)
-		{
-			return new Vector3(
-				m00 * pVector.x + m01 * pVector.y + m02 * pVector.z,
-				m10 * pVector.x + m11 * pVector.y + m12 * pVector.z,
-				m20 * pVector.x + m21 * pVector.y + m22 * pVector.z);
-		}
 		#endregion
-
-		public static bool operator ==(Matrix4x4 pA, Matrix4x4 pB) { return pA.Equals(pB); }
-		public static bool operator !=(Matrix4x4 pA, Matrix4x4 pB) { return !pA.Equals(pB); }
-		public bool Equals(Matrix4x4 pOther)
-		{
-			for (int i = 0; i < 16; i++) if (!this[i].Equals(pOther[i])) return false;
-			return true;
-		}
-		public override bool Equals(object pOther) { return pOther is Matrix4x4 && Equals((Matrix4x4)pOther); }
-		public override int GetHashCode()
-		{
-			int h = 17;
-			for (int i = 0; i < 16; i++) h = h * 31 + this[i].GetHashCode();
-			return h;
-		}
-		public override string ToString()
-		{
-			string s = "";
-			for (int r = 0; r < 4; r++)
-				s += string.Format(CultureInfo.InvariantCulture, "{0:F5}\t{1:F5}\t{2:F5}\t{3:F5}\n", this[r, 0], this[r, 1], this[r, 2], this[r, 3]);
-			return s;
-		}
 	}
 }

@@ -14,13 +14,10 @@ namespace UnityEngine
 	/// </summary>
 	public class Object
 	{
-		static int _nextInstanceId;
-
 		internal string _name = string.Empty;
 		internal bool _destroyed;
 		/// <summary>Made inside StandIn.BuildAsset (or on such an object): no scene, no lifecycle.</summary>
 		internal bool _asset;
-		readonly int _instanceId = ++_nextInstanceId;
 
 		public string name
 		{
@@ -36,11 +33,6 @@ namespace UnityEngine
 		internal virtual void SetName(string pName)
 		{
 			_name = pName;
-		}
-
-		public int GetInstanceID()
-		{
-			return _instanceId;
 		}
 
 		public override string ToString()
@@ -86,11 +78,6 @@ namespace UnityEngine
 			return ObjectCloner.Clone(pOriginal, false, Vector3.zero, Quaternion.identity);
 		}
 
-		public static Object Instantiate(Object pOriginal, Vector3 pPosition, Quaternion pRotation)
-		{
-			return ObjectCloner.Clone(pOriginal, true, pPosition, pRotation);
-		}
-
 		/// <summary>
 		/// Destroys pObject at the end of the frame. A GameObject takes its children with it; a component
 		/// is removed from its object alone.
@@ -98,11 +85,6 @@ namespace UnityEngine
 		public static void Destroy(Object pObject)
 		{
 			StandIn.QueueDestroy(pObject);
-		}
-
-		public static void DestroyImmediate(Object pObject)
-		{
-			StandIn.DestroyNow(pObject);
 		}
 
 		/// <summary>

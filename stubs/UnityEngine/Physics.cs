@@ -27,11 +27,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = -1;
-
-		/// <summary>Stored only: nothing falls.</summary>
-		public static Vector3 gravity { get { return _gravity; } set { _gravity = value; } }
-		private static Vector3 _gravity = new Vector3(0f, -9.81f, 0f);
 
 		#region Contacts
 		/// <summary>Two colliders, in either order.</summary>
@@ -114,7 +109,7 @@ namespace UnityEngine
 					Contact contact;
 					if (!_contacts.TryGetValue(pair, out contact))
 					{
-						contact = MakeContact(boxes[i], ra, shapes[i], boxes[j], rb, shapes[j], axis, trigger);
+						contact = MakeContact(boxes[i], ra, shapes[i], boxes[j], rb, shapes[j], trigger);
 						entered.Add(contact);
 					}
 					current[pair] = contact;
@@ -156,12 +151,10 @@ namespace UnityEngine
 			}
 		}
 
-		private static Contact MakeContact(Collider pA, Rigidbody pBodyA, Obb pShapeA, Collider pB, Rigidbody pBodyB, Obb pShapeB, Vector3 pAxis, bool pTrigger)
+		private static Contact MakeContact(Collider pA, Rigidbody pBodyA, Obb pShapeA, Collider pB, Rigidbody pBodyB, Obb pShapeB, bool pTrigger)
 		{
 			// One contact point halfway between the two boxes' points nearest each other's centre.
 			Vector3 point = (pShapeA.ClosestPoint(pShapeB.center) + pShapeB.ClosestPoint(pShapeA.center)) * 0.5f;
-			Vector3 normalForA = pAxis;
-			if (Vector3.Dot(normalForA, pShapeA.center - pShapeB.center) < 0f) normalForA = -normalForA;
 			Vector3 velocityA = (object)pBodyA != null ? pBodyA.GetPointVelocity(point) : Vector3.zero;
 			Vector3 velocityB = (object)pBodyB != null ? pBodyB.GetPointVelocity(point) : Vector3.zero;
 
@@ -170,9 +163,9 @@ namespace UnityEngine
 			contact.receiversA = Receivers(pA, pBodyA);
 			contact.receiversB = Receivers(pB, pBodyB);
 			contact.collisionForA = new Collision(pB, pBodyB, velocityA - velocityB,
-				new ContactPoint { _point = point, _normal = normalForA, _thisCollider = pA, _otherCollider = pB });
+				new ContactPoint { _point = point });
 			contact.collisionForB = new Collision(pA, pBodyA, velocityB - velocityA,
-				new ContactPoint { _point = point, _normal = -normalForA, _thisCollider = pB, _otherCollider = pA });
+				new ContactPoint { _point = point });
 			return contact;
 		}
 
@@ -199,20 +192,6 @@ namespace UnityEngine
 		{
 			return Cast(pRay.origin, pRay.direction, 0f, pDistance, pLayerMask, out pHitInfo);
 		}
-		public static bool Raycast(Ray pRay, float pDistance = Mathf.Infinity, int pLayerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Cast(pRay.origin, pRay.direction, 0f, pDistance, pLayerMask, out hit);
-		}
-		public static bool Raycast(Vector3 pOrigin, Vector3 pDirection, out RaycastHit pHitInfo, float pDistance = Mathf.Infinity, int pLayerMask = DefaultRaycastLayers)
-		{
-			return Cast(pOrigin, pDirection, 0f, pDistance, pLayerMask, out pHitInfo);
-		}
-		public static bool Raycast(Vector3 pOrigin, Vector3 pDirection, float pDistance = Mathf.Infinity, int pLayerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Cast(pOrigin, pDirection, 0f, pDistance, pLayerMask, out hit);
-		}
 
 		/// <summary>
 		/// Sweeps a sphere along the ray; boxes are grown by the radius (so corners are square). Colliders the sphere
@@ -221,15 +200,6 @@ namespace UnityEngine
 		public static bool SphereCast(Vector3 pOrigin, float pRadius, Vector3 pDirection, out RaycastHit pHitInfo, float pDistance = Mathf.Infinity, int pLayerMask = DefaultRaycastLayers)
 		{
 			return Cast(pOrigin, pDirection, pRadius, pDistance, pLayerMask, out pHitInfo);
-		}
-		public static bool SphereCast(Ray pRay, float pRadius, out RaycastHit pHitInfo, float pDistance = Mathf.Infinity, int pLayerMask = DefaultRaycastLayers)
-		{
-			return Cast(pRay.origin, pRay.direction, pRadius, pDistance, pLayerMask, out pHitInfo);
-		}
-		public static bool SphereCast(Ray pRay, float pRadius, float pDistance = Mathf.Infinity, int pLayerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Cast(pRay.origin, pRay.direction, pRadius, pDistance, pLayerMask, out hit);
 		}
 
 		private static bool Cast(Vector3 pOrigin, Vector3 pDirection, float pRadius, float pDistance, int pLayerMask, out RaycastHit pHit)
@@ -253,7 +223,6 @@ namespace UnityEngine
 				pHit._distance = t;
 				pHit._normal = normal;
 				pHit._point = pOrigin + direction * t - normal * pRadius;
-				pHit._collider = box;
 			}
 			return any;
 		}
@@ -357,30 +326,23 @@ namespace UnityEngine
 		private float _maxAngularVelocity = 7f;
 		private bool _isKinematic;
 		private bool _useGravity = true;
-		private Vector3 _centerOfMass;
+		private Vector3 _centerOfMass = Vector3.zero;
 		private Vector3 _inertiaTensor;
 		private bool _inertiaTensorSet;
 		// Pending until the next step, per ForceMode.
 		private Vector3 _pendingForce, _pendingAcceleration, _pendingImpulse, _pendingVelocityChange;
 		private Vector3 _pendingTorque, _pendingAngularAcceleration, _pendingAngularImpulse, _pendingAngularVelocityChange;
-		private bool _hasMovePosition, _hasMoveRotation;
+		private bool _hasMovePosition;
 		private Vector3 _movePosition;
-		private Quaternion _moveRotation;
 
 		#region State
 		public Vector3 velocity { get { return _velocity; } set { _velocity = value; } }
 		/// <summary>World-space, radians per second.</summary>
 		public Vector3 angularVelocity { get { return _angularVelocity; } set { _angularVelocity = value; } }
-		public float mass { get { return _mass; } set { _mass = Math.Max(value, 1e-7f); } }
-		public float drag { get { return _drag; } set { _drag = Math.Max(value, 0f); } }
-		public float angularDrag { get { return _angularDrag; } set { _angularDrag = Math.Max(value, 0f); } }
-		public float maxAngularVelocity { get { return _maxAngularVelocity; } set { _maxAngularVelocity = value; } }
 		/// <summary>A kinematic body is moved only by its transform; forces are ignored.</summary>
 		public bool isKinematic { get { return _isKinematic; } set { _isKinematic = value; } }
 		/// <summary>Stored only: there is no gravity.</summary>
 		public bool useGravity { get { return _useGravity; } set { _useGravity = value; } }
-		/// <summary>Local position of the centre of mass (default: the transform's origin).</summary>
-		public Vector3 centerOfMass { get { return _centerOfMass; } set { _centerOfMass = value; } }
 		public Vector3 worldCenterOfMass { get { return transform.TransformPoint(_centerOfMass); } }
 		/// <summary>Diagonal inertia in local axes; by default a solid box of the object's BoxCollider (else a 1 m ball).</summary>
 		public Vector3 inertiaTensor
@@ -400,7 +362,6 @@ namespace UnityEngine
 				_inertiaTensorSet = true;
 			}
 		}
-		public void ResetInertiaTensor() { _inertiaTensorSet = false; }
 
 		/// <summary>World position; setting it moves the transform at once.</summary>
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
@@ -420,8 +381,6 @@ namespace UnityEngine
 				case ForceMode.VelocityChange: _pendingVelocityChange += pForce; break;
 			}
 		}
-		public void AddForce(float pX, float pY, float pZ, ForceMode pMode = ForceMode.Force) { AddForce(new Vector3(pX, pY, pZ), pMode); }
-		public void AddRelativeForce(Vector3 pForce, ForceMode pMode = ForceMode.Force) { AddForce(transform.rotation * pForce, pMode); }
 
 		/// <summary>World-space torque; Force and Impulse go through the inertia tensor, the other modes do not.</summary>
 		public void AddTorque(Vector3 pTorque, ForceMode pMode = ForceMode.Force)
@@ -435,8 +394,6 @@ namespace UnityEngine
 				case ForceMode.VelocityChange: _pendingAngularVelocityChange += pTorque; break;
 			}
 		}
-		public void AddTorque(float pX, float pY, float pZ, ForceMode pMode = ForceMode.Force) { AddTorque(new Vector3(pX, pY, pZ), pMode); }
-		public void AddRelativeTorque(Vector3 pTorque, ForceMode pMode = ForceMode.Force) { AddTorque(transform.rotation * pTorque, pMode); }
 
 		/// <summary>The force at its centre of mass plus the torque (position - centre of mass) x force, in the same mode.</summary>
 		public void AddForceAtPosition(Vector3 pForce, Vector3 pPosition, ForceMode pMode = ForceMode.Force)
@@ -485,7 +442,6 @@ namespace UnityEngine
 		{
 			return _velocity + Vector3.Cross(_angularVelocity, pWorldPoint - worldCenterOfMass);
 		}
-		public Vector3 GetRelativePointVelocity(Vector3 pRelativePoint) { return GetPointVelocity(transform.TransformPoint(pRelativePoint)); }
 
 		/// <summary>Moves the body to pPosition at the next physics step.</summary>
 		public void MovePosition(Vector3 pPosition)
@@ -493,25 +449,15 @@ namespace UnityEngine
 			_movePosition = pPosition;
 			_hasMovePosition = true;
 		}
-		/// <summary>Turns the body to pRotation at the next physics step.</summary>
-		public void MoveRotation(Quaternion pRotation)
-		{
-			_moveRotation = pRotation;
-			_hasMoveRotation = true;
-		}
 
 		/// <summary>Bodies never sleep here.</summary>
 		public void WakeUp() { }
-		/// <summary>Bodies never sleep here.</summary>
-		public void Sleep() { }
-		public bool IsSleeping() { return false; }
 
 		/// <summary>One fixed step: pending moves, pending forces, drag, then velocity into the transform.</summary>
 		internal void Step(float pDeltaTime)
 		{
 			if (_hasMovePosition) transform.position = _movePosition;
-			if (_hasMoveRotation) transform.rotation = _moveRotation;
-			_hasMovePosition = _hasMoveRotation = false;
+			_hasMovePosition = false;
 
 			if (!_isKinematic)
 			{
@@ -620,8 +566,6 @@ namespace UnityEngine
 		}
 
 		public Collider collider { get { return _collider; } }
-		/// <summary>The other collider's Rigidbody, or null.</summary>
-		public Rigidbody rigidbody { get { return _rigidbody; } }
 		/// <summary>The other Rigidbody's object when there is one, else the other collider's.</summary>
 		public GameObject gameObject { get { return (object)_rigidbody != null ? _rigidbody.gameObject : _collider.gameObject; } }
 		public Transform transform { get { return (object)_rigidbody != null ? _rigidbody.transform : _collider.transform; } }

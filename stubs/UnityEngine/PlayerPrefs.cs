@@ -2,16 +2,15 @@
 // PlayerPrefs, kept in a small text file (StandIn.prefsFile) so saved progress survives a restart.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text;
 
 namespace UnityEngine
 {
 	/// <summary>
-	/// Saved strings, ints and floats. The file has one "key=value" line per entry; the value starts
-	/// with its kind ("s:", "i:" or "f:"); '\', '=' and line breaks are escaped with '\'. It is read on
-	/// first use and written on every change and on Save.
+	/// Saved strings. The file has one "key=value" line per entry; the value starts with its kind
+	/// ("s:" for a string); '\', '=' and line breaks are escaped with '\'. It is read on first use and
+	/// written on every change and on Save.
 	/// </summary>
 	public static class PlayerPrefs
 	{
@@ -32,59 +31,6 @@ namespace UnityEngine
 		public static void SetString(string pKey, string pValue)
 		{
 			Set(pKey, "s:" + pValue);
-		}
-
-		public static int GetInt(string pKey)
-		{
-			return GetInt(pKey, 0);
-		}
-
-		public static int GetInt(string pKey, int pDefault)
-		{
-			int result;
-			string value = Get(pKey, "i:");
-			return value != null && int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : pDefault;
-		}
-
-		public static void SetInt(string pKey, int pValue)
-		{
-			Set(pKey, "i:" + pValue.ToString(CultureInfo.InvariantCulture));
-		}
-
-		public static float GetFloat(string pKey)
-		{
-			return GetFloat(pKey, 0f);
-		}
-
-		public static float GetFloat(string pKey, float pDefault)
-		{
-			float result;
-			string value = Get(pKey, "f:");
-			return value != null && float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : pDefault;
-		}
-
-		public static void SetFloat(string pKey, float pValue)
-		{
-			Set(pKey, "f:" + pValue.ToString("R", CultureInfo.InvariantCulture));
-		}
-
-		public static bool HasKey(string pKey)
-		{
-			return values.ContainsKey(pKey);
-		}
-
-		public static void DeleteKey(string pKey)
-		{
-			if (values.Remove(pKey))
-			{
-				Save();
-			}
-		}
-
-		public static void DeleteAll()
-		{
-			values.Clear();
-			Save();
 		}
 
 		/// <summary>

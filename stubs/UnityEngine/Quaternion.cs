@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine, written for this project from the game's callers (not Unity's code).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -9,7 +8,7 @@ namespace UnityEngine
 	/// z first, then x, then y (all about the fixed world axes), so Euler(x, y, z) = AngleAxis(y, up) * AngleAxis(x, right) * AngleAxis(z, forward).
 	/// </summary>
 	[Serializable]
-	public struct Quaternion : IEquatable<Quaternion>
+	public struct Quaternion
 	{
 		public float x;
 		public float y;
@@ -19,8 +18,6 @@ namespace UnityEngine
 		public Quaternion(float pX, float pY, float pZ, float pW) { x = pX; y = pY; z = pZ; w = pW; }
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
-
-		public void Set(float pX, float pY, float pZ, float pW) { x = pX; y = pY; z = pZ; w = pW; }
 
 		#region Construction
 		/// <summary>Rotation of pAngle degrees about pAxis (identity for a zero axis).</summary>
@@ -94,7 +91,6 @@ namespace UnityEngine
 			Vector3 yAxis = Vector3.Cross(zAxis, xAxis);
 			return FromBasis(xAxis, yAxis, zAxis);
 		}
-		public static Quaternion LookRotation(Vector3 pForward) { return LookRotation(pForward, Vector3.up); }
 
 		/// <summary>Quaternion of the rotation matrix whose columns are the given orthonormal axes.</summary>
 		private static Quaternion FromBasis(Vector3 pX, Vector3 pY, Vector3 pZ)
@@ -143,20 +139,6 @@ namespace UnityEngine
 			Vector3 c = Vector3.Cross(a, b);
 			return Normalized(new Quaternion(c.x, c.y, c.z, 1f + d));
 		}
-
-		public void SetFromToRotation(Vector3 pFrom, Vector3 pTo) { this = FromToRotation(pFrom, pTo); }
-		public void SetLookRotation(Vector3 pView, Vector3 pUp) { this = LookRotation(pView, pUp); }
-		public void SetLookRotation(Vector3 pView) { this = LookRotation(pView, Vector3.up); }
-
-		/// <summary>Angle in degrees and unit axis of this rotation.</summary>
-		public void ToAngleAxis(out float pAngle, out Vector3 pAxis)
-		{
-			Quaternion q = Normalized(this);
-			if (q.w < 0f) q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-			pAngle = 2f * (float)Math.Acos(Mathf.Clamp(q.w, -1f, 1f)) * Mathf.Rad2Deg;
-			float s = (float)Math.Sqrt(Math.Max(0f, 1f - q.w * q.w));
-			pAxis = s < 1e-6f ? Vector3.right : new Vector3(q.x / s, q.y / s, q.z / s);
-		}
 		#endregion
 
 		#region Combination
@@ -190,23 +172,10 @@ namespace UnityEngine
 			float wb = (float)(Math.Sin(pT * theta) / sinTheta);
 			return Normalized(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
 		}
-		/// <summary>Normalized linear interpolation with t clamped to [0, 1], along the shorter arc.</summary>
-		public static Quaternion Lerp(Quaternion pA, Quaternion pB, float pT)
-		{
-			Quaternion b = pB;
-			if (Dot(pA, pB) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-			return LerpRaw(pA, b, Mathf.Clamp01(pT));
-		}
 		private static Quaternion LerpRaw(Quaternion pA, Quaternion pB, float pT)
 		{
 			return Normalized(new Quaternion(pA.x + (pB.x - pA.x) * pT, pA.y + (pB.y - pA.y) * pT,
 				pA.z + (pB.z - pA.z) * pT, pA.w + (pB.w - pA.w) * pT));
-		}
-		public static Quaternion RotateTowards(Quaternion pFrom, Quaternion pTo, float pMaxDegreesDelta)
-		{
-			float angle = Angle(pFrom, pTo);
-			if (angle == 0f) return pTo;
-			return SlerpUnclamped(pFrom, pTo, Math.Min(1f, pMaxDegreesDelta / angle));
 		}
 
 		private static Quaternion Normalized(Quaternion pQ)
@@ -239,13 +208,5 @@ namespace UnityEngine
 		public static bool operator ==(Quaternion pA, Quaternion pB) { return Dot(pA, pB) > 0.999999f; }
 		public static bool operator !=(Quaternion pA, Quaternion pB) { return !(pA == pB); }
 		#endregion
-
-		public bool Equals(Quaternion pOther) { return x.Equals(pOther.x) && y.Equals(pOther.y) && z.Equals(pOther.z) && w.Equals(pOther.w); }
-		public override bool Equals(object pOther) { return pOther is Quaternion && Equals((Quaternion)pOther); }
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
-		}
 	}
 }

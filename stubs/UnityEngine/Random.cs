@@ -64,37 +64,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>A point in the unit disc, uniformly.</summary>
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				while (true)
-				{
-					Vector2 p = new Vector2(Signed(), Signed());
-					if (p.sqrMagnitude <= 1f) return p;
-				}
-			}
-		}
-
-		/// <summary>A uniformly random rotation.</summary>
-		public static Quaternion rotation
-		{
-			get
-			{
-				while (true)
-				{
-					Quaternion q = new Quaternion(Signed(), Signed(), Signed(), Signed());
-					float sqr = Quaternion.Dot(q, q);
-					if (sqr <= 1f && sqr > 1e-6f)
-					{
-						float n = (float)Math.Sqrt(sqr);
-						return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
-					}
-				}
-			}
-		}
-
 		private static float Signed() { return (float)(_rng.NextDouble() * 2.0 - 1.0); }
 	}
 }

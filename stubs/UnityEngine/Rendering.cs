@@ -7,7 +7,6 @@ namespace UnityEngine
 	public enum FogMode
 	{
 		Linear = 1,
-		Exponential = 2,
 		ExponentialSquared = 3,
 	}
 
@@ -20,7 +19,6 @@ namespace UnityEngine
 		private static float _fogDensity = 0.01f;
 		private static float _fogStartDistance = 0f;
 		private static float _fogEndDistance = 300f;
-		private static Color _ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
 
 		public static bool fog { get { return _fog; } set { _fog = value; } }
 		public static FogMode fogMode { get { return _fogMode; } set { _fogMode = value; } }
@@ -28,7 +26,6 @@ namespace UnityEngine
 		public static float fogDensity { get { return _fogDensity; } set { _fogDensity = value; } }
 		public static float fogStartDistance { get { return _fogStartDistance; } set { _fogStartDistance = value; } }
 		public static float fogEndDistance { get { return _fogEndDistance; } set { _fogEndDistance = value; } }
-		public static Color ambientLight { get { return _ambientLight; } set { _ambientLight = value; } }
 	}
 
 	/// <summary>
@@ -39,7 +36,6 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<string, Shader> _byName = new Dictionary<string, Shader>();
 		private static readonly Dictionary<string, float> _globalFloats = new Dictionary<string, float>();
-		private static readonly Dictionary<string, Color> _globalColors = new Dictionary<string, Color>();
 		private readonly HashSet<string> _properties = new HashSet<string>();
 
 		private Shader(string pName) { name = pName; }
@@ -71,13 +67,6 @@ namespace UnityEngine
 		{
 			float value;
 			return _globalFloats.TryGetValue(pPropertyName, out value) ? value : 0f;
-		}
-		public static void SetGlobalColor(string pPropertyName, Color pColor) { _globalColors[pPropertyName] = pColor; }
-		/// <summary>The colour last set, or clear.</summary>
-		public static Color GetGlobalColor(string pPropertyName)
-		{
-			Color value;
-			return _globalColors.TryGetValue(pPropertyName, out value) ? value : Color.clear;
 		}
 	}
 
@@ -131,8 +120,6 @@ namespace UnityEngine
 			CopyPropertiesFromMaterial(pSource);
 		}
 
-		public Shader shader { get { return _shader; } set { _shader = value; } }
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
@@ -258,32 +245,9 @@ namespace UnityEngine
 	{
 	}
 
-	/// <summary>Holds the mesh a MeshRenderer draws. Reading mesh gives this filter its own copy the first time.</summary>
+	/// <summary>Would hold the mesh a MeshRenderer draws; the stand-in keeps none.</summary>
 	public class MeshFilter : Component
 	{
-		private Mesh _sharedMesh;
-
-		public Mesh sharedMesh { get { return _sharedMesh; } set { _sharedMesh = value; } }
-		public Mesh mesh
-		{
-			get
-			{
-				if (_sharedMesh == null)
-				{
-					_sharedMesh = new Mesh();
-					_sharedMesh._owner = this;
-				}
-				else if (!ReferenceEquals(_sharedMesh._owner, this))
-				{
-					Mesh copy = new Mesh(_sharedMesh);
-					copy.name = _sharedMesh.name + " Instance";
-					copy._owner = this;
-					_sharedMesh = copy;
-				}
-				return _sharedMesh;
-			}
-			set { _sharedMesh = value; }
-		}
 	}
 
 	/// <summary>Mesh data kept as given (getters return copies, as in Unity).</summary>
@@ -294,21 +258,9 @@ namespace UnityEngine
 		private Vector2[] _uv = new Vector2[0];
 		private Color[] _colors = new Color[0];
 		private int[] _triangles = new int[0];
-		private Bounds _bounds;
 		private bool _dynamic;
-		internal MeshFilter _owner;
 
 		public Mesh() { name = ""; }
-		internal Mesh(Mesh pSource)
-		{
-			name = pSource.name;
-			_vertices = (Vector3[])pSource._vertices.Clone();
-			_normals = (Vector3[])pSource._normals.Clone();
-			_uv = (Vector2[])pSource._uv.Clone();
-			_colors = (Color[])pSource._colors.Clone();
-			_triangles = (int[])pSource._triangles.Clone();
-			_bounds = pSource._bounds;
-		}
 
 		public Vector3[] vertices { get { return (Vector3[])_vertices.Clone(); } set { _vertices = Copy(value); } }
 		public Vector3[] normals { get { return (Vector3[])_normals.Clone(); } set { _normals = Copy(value); } }
@@ -333,7 +285,6 @@ namespace UnityEngine
 			}
 		}
 		public int vertexCount { get { return _vertices.Length; } }
-		public Bounds bounds { get { return _bounds; } set { _bounds = value; } }
 		/// <summary>Whether MarkDynamic was called.</summary>
 		public bool isDynamic { get { return _dynamic; } }
 
@@ -346,65 +297,32 @@ namespace UnityEngine
 			_uv = new Vector2[0];
 			_colors = new Color[0];
 			_triangles = new int[0];
-			_bounds = new Bounds();
 		}
 		public void MarkDynamic() { _dynamic = true; }
 		/// <summary>Nothing to upload: the data stays readable.</summary>
 		public void UploadMeshData(bool pMarkNoLongerReadable) { }
 
-		public void RecalculateBounds()
-		{
-			if (_vertices.Length == 0)
-			{
-				_bounds = new Bounds();
-				return;
-			}
-			Bounds b = new Bounds(_vertices[0], Vector3.zero);
-			foreach (Vector3 v in _vertices) b.Encapsulate(v);
-			_bounds = b;
-		}
-
-		/// <summary>Each vertex normal is the area-weighted mean of the faces using it.</summary>
-		public void RecalculateNormals()
-		{
-			Vector3[] sums = new Vector3[_vertices.Length];
-			for (int i = 0; i + 2 < _triangles.Length; i += 3)
-			{
-				int a = _triangles[i], b = _triangles[i + 1], c = _triangles[i + 2];
-				Vector3 face = Vector3.Cross(_vertices[b] - _vertices[a], _vertices[c] - _vertices[a]);
-				sums[a] += face;
-				sums[b] += face;
-				sums[c] += face;
-			}
-			for (int i = 0; i < sums.Length; i++) sums[i] = sums[i].normalized;
-			_normals = sums;
-		}
+		/// <summary>Nothing to compute: no bounds are kept.</summary>
+		public void RecalculateBounds() { }
 	}
 
 	public class Light : Behaviour
 	{
 		private Color _color = Color.white;
 		private float _intensity = 1f;
-		private float _range = 10f;
 
 		public Color color { get { return _color; } set { _color = value; } }
 		public float intensity { get { return _intensity; } set { _intensity = value; } }
-		public float range { get { return _range; } set { _range = value; } }
 	}
 
-	/// <summary>Editor-only drawing aids: the colour and matrix are kept, nothing is drawn.</summary>
+	/// <summary>Editor-only drawing aids: the colour is kept, nothing is drawn.</summary>
 	public static class Gizmos
 	{
 		private static Color _color = Color.white;
-		private static Matrix4x4 _matrix = Matrix4x4.identity;
 
 		public static Color color { get { return _color; } set { _color = value; } }
-		public static Matrix4x4 matrix { get { return _matrix; } set { _matrix = value; } }
 
-		public static void DrawLine(Vector3 pFrom, Vector3 pTo) { }
-		public static void DrawRay(Vector3 pFrom, Vector3 pDirection) { }
 		public static void DrawCube(Vector3 pCenter, Vector3 pSize) { }
-		public static void DrawWireCube(Vector3 pCenter, Vector3 pSize) { }
 		public static void DrawSphere(Vector3 pCenter, float pRadius) { }
 		public static void DrawWireSphere(Vector3 pCenter, float pRadius) { }
 	}

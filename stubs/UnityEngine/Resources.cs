@@ -35,11 +35,6 @@ namespace UnityEngine
 			return text;
 		}
 
-		public static T Load<T>(string pPath) where T : Object
-		{
-			return Load(pPath) as T;
-		}
-
 		internal static void Reset()
 		{
 			_texts.Clear();

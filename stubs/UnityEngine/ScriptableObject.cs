@@ -42,10 +42,6 @@ namespace UnityEngine
 	{
 		string _text;
 
-		public TextAsset() : this(string.Empty)
-		{
-		}
-
 		public TextAsset(string pText)
 		{
 			_text = pText ?? string.Empty;

@@ -27,7 +27,7 @@ namespace UnityEngine
 		/// <summary>Application.Quit was called.</summary>
 		public static bool quitRequested { get; internal set; }
 
-		/// <summary>The scene last loaded non-additively (Application.loadedLevelName).</summary>
+		/// <summary>The scene last loaded non-additively.</summary>
 		public static string loadedScene { get; internal set; }
 
 		static string _prefsFile;

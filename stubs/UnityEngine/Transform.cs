@@ -31,11 +31,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform pParent)
-		{
-			SetParent(pParent, true);
-		}
-
 		public void SetParent(Transform pParent, bool pWorldPositionStays)
 		{
 			if (pParent == null)
@@ -73,29 +68,6 @@ namespace UnityEngine
 				_localScale = pParent == null ? worldScale : Divide(worldScale, pParent.lossyScale);
 			}
 			StandIn.RefreshActivation(_gameObject);
-		}
-
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (t._parent != null)
-				{
-					t = t._parent;
-				}
-				return t;
-			}
-		}
-
-		public int childCount
-		{
-			get { return _children.Count; }
-		}
-
-		public Transform GetChild(int pIndex)
-		{
-			return _children[pIndex];
 		}
 
 		/// <summary>
@@ -225,11 +197,6 @@ namespace UnityEngine
 			return rotation * pDirection;
 		}
 
-		public Vector3 InverseTransformDirection(Vector3 pDirection)
-		{
-			return Quaternion.Inverse(rotation) * pDirection;
-		}
-
 		public Matrix4x4 localToWorldMatrix
 		{
 			get
@@ -268,11 +235,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Rotate(Vector3 pEulerAngles)
-		{
-			Rotate(pEulerAngles, Space.Self);
-		}
-
 		public void Rotate(Vector3 pEulerAngles, Space pRelativeTo)
 		{
 			if (pRelativeTo == Space.Self)
@@ -283,11 +245,6 @@ namespace UnityEngine
 			{
 				rotation = Quaternion.Euler(pEulerAngles) * rotation;
 			}
-		}
-
-		public void Translate(Vector3 pTranslation)
-		{
-			Translate(pTranslation, Space.Self);
 		}
 
 		public void Translate(Vector3 pTranslation, Space pRelativeTo)

@@ -8,6 +8,5 @@ namespace UnityEngine
 	{
 		public UnityException() : base("A Unity Runtime error occurred!") { }
 		public UnityException(string pMessage) : base(pMessage) { }
-		public UnityException(string pMessage, Exception pInnerException) : base(pMessage, pInnerException) { }
 	}
 }

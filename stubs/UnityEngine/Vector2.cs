@@ -8,8 +8,6 @@ namespace UnityEngine
 	[Serializable]
 	public struct Vector2 : IEquatable<Vector2>
 	{
-		public const float kEpsilon = 1e-5f;
-
 		public float x;
 		public float y;
 
@@ -18,83 +16,26 @@ namespace UnityEngine
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
 		public static Vector2 one { get { return new Vector2(1f, 1f); } }
 		public static Vector2 up { get { return new Vector2(0f, 1f); } }
-		public static Vector2 down { get { return new Vector2(0f, -1f); } }
-		public static Vector2 left { get { return new Vector2(-1f, 0f); } }
 		public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
-		public float this[int pIndex]
-		{
-			get
-			{
-				switch (pIndex)
-				{
-					case 0: return x;
-					case 1: return y;
-					default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-				}
-			}
-			set
-			{
-				switch (pIndex)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-				}
-			}
-		}
-
-		public void Set(float pX, float pY) { x = pX; y = pY; }
 		public float sqrMagnitude { get { return x * x + y * y; } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-		public Vector2 normalized
-		{
-			get
-			{
-				float m = magnitude;
-				return m > kEpsilon ? this / m : zero;
-			}
-		}
-		public void Normalize() { this = normalized; }
 
-		public static float Dot(Vector2 pA, Vector2 pB) { return pA.x * pB.x + pA.y * pB.y; }
 		public static float Distance(Vector2 pA, Vector2 pB) { return (pA - pB).magnitude; }
-		public static Vector2 Scale(Vector2 pA, Vector2 pB) { return new Vector2(pA.x * pB.x, pA.y * pB.y); }
-		public static Vector2 Min(Vector2 pA, Vector2 pB) { return new Vector2(Math.Min(pA.x, pB.x), Math.Min(pA.y, pB.y)); }
-		public static Vector2 Max(Vector2 pA, Vector2 pB) { return new Vector2(Math.Max(pA.x, pB.x), Math.Max(pA.y, pB.y)); }
 		/// <summary>Linear interpolation with t clamped to [0, 1].</summary>
 		public static Vector2 Lerp(Vector2 pA, Vector2 pB, float pT)
 		{
 			pT = Mathf.Clamp01(pT);
 			return new Vector2(pA.x + (pB.x - pA.x) * pT, pA.y + (pB.y - pA.y) * pT);
 		}
-		public static Vector2 MoveTowards(Vector2 pCurrent, Vector2 pTarget, float pMaxDistanceDelta)
-		{
-			Vector2 delta = pTarget - pCurrent;
-			float m = delta.magnitude;
-			if (m <= pMaxDistanceDelta || m == 0f) return pTarget;
-			return pCurrent + delta / m * pMaxDistanceDelta;
-		}
-		public static float Angle(Vector2 pFrom, Vector2 pTo)
-		{
-			return (float)Math.Acos(Mathf.Clamp(Dot(pFrom.normalized, pTo.normalized), -1f, 1f)) * Mathf.Rad2Deg;
-		}
-		public static Vector2 ClampMagnitude(Vector2 pV, float pMaxLength)
-		{
-			return pV.sqrMagnitude > pMaxLength * pMaxLength ? pV.normalized * pMaxLength : pV;
-		}
 
 		public static Vector2 operator +(Vector2 pA, Vector2 pB) { return new Vector2(pA.x + pB.x, pA.y + pB.y); }
 		public static Vector2 operator -(Vector2 pA, Vector2 pB) { return new Vector2(pA.x - pB.x, pA.y - pB.y); }
-		public static Vector2 operator -(Vector2 pA) { return new Vector2(-pA.x, -pA.y); }
 		public static Vector2 operator *(Vector2 pA, float pD) { return new Vector2(pA.x * pD, pA.y * pD); }
-		public static Vector2 operator *(float pD, Vector2 pA) { return new Vector2(pA.x * pD, pA.y * pD); }
 		public static Vector2 operator /(Vector2 pA, float pD) { return new Vector2(pA.x / pD, pA.y / pD); }
 		/// <summary>Approximate: true when the vectors are closer than 1e-5.</summary>
 		public static bool operator ==(Vector2 pA, Vector2 pB) { return (pA - pB).sqrMagnitude < 1e-10f; }
 		public static bool operator !=(Vector2 pA, Vector2 pB) { return !(pA == pB); }
-		public static implicit operator Vector2(Vector3 pV) { return new Vector2(pV.x, pV.y); }
-		public static implicit operator Vector3(Vector2 pV) { return new Vector3(pV.x, pV.y, 0f); }
 
 		public bool Equals(Vector2 pOther) { return x.Equals(pOther.x) && y.Equals(pOther.y); }
 		public override bool Equals(object pOther) { return pOther is Vector2 && Equals((Vector2)pOther); }

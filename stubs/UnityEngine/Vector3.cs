@@ -16,7 +16,6 @@ namespace UnityEngine
 		public float z;
 
 		public Vector3(float pX, float pY, float pZ) { x = pX; y = pY; z = pZ; }
-		public Vector3(float pX, float pY) { x = pX; y = pY; z = 0f; }
 
 		#region Constants
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
@@ -53,15 +52,10 @@ namespace UnityEngine
 			}
 		}
 
-		public void Set(float pX, float pY, float pZ) { x = pX; y = pY; z = pZ; }
-
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public Vector3 normalized { get { return Normalize(this); } }
-		public void Normalize() { this = Normalize(this); }
 
-		public static float Magnitude(Vector3 pV) { return pV.magnitude; }
-		public static float SqrMagnitude(Vector3 pV) { return pV.sqrMagnitude; }
 		/// <summary>The unit vector in pV's direction, or zero when pV is (nearly) zero.</summary>
 		public static Vector3 Normalize(Vector3 pV)
 		{
@@ -77,9 +71,6 @@ namespace UnityEngine
 		}
 		public static float Distance(Vector3 pA, Vector3 pB) { return (pA - pB).magnitude; }
 		public static Vector3 Scale(Vector3 pA, Vector3 pB) { return new Vector3(pA.x * pB.x, pA.y * pB.y, pA.z * pB.z); }
-		public void Scale(Vector3 pScale) { x *= pScale.x; y *= pScale.y; z *= pScale.z; }
-		public static Vector3 Min(Vector3 pA, Vector3 pB) { return new Vector3(Math.Min(pA.x, pB.x), Math.Min(pA.y, pB.y), Math.Min(pA.z, pB.z)); }
-		public static Vector3 Max(Vector3 pA, Vector3 pB) { return new Vector3(Math.Max(pA.x, pB.x), Math.Max(pA.y, pB.y), Math.Max(pA.z, pB.z)); }
 
 		/// <summary>Linear interpolation with t clamped to [0, 1].</summary>
 		public static Vector3 Lerp(Vector3 pA, Vector3 pB, float pT) { return LerpUnclamped(pA, pB, Mathf.Clamp01(pT)); }
@@ -87,35 +78,16 @@ namespace UnityEngine
 		{
 			return new Vector3(pA.x + (pB.x - pA.x) * pT, pA.y + (pB.y - pA.y) * pT, pA.z + (pB.z - pA.z) * pT);
 		}
-		public static Vector3 MoveTowards(Vector3 pCurrent, Vector3 pTarget, float pMaxDistanceDelta)
-		{
-			Vector3 delta = pTarget - pCurrent;
-			float m = delta.magnitude;
-			if (m <= pMaxDistanceDelta || m == 0f) return pTarget;
-			return pCurrent + delta / m * pMaxDistanceDelta;
-		}
 		/// <summary>pInDirection mirrored on the plane with normal pInNormal.</summary>
 		public static Vector3 Reflect(Vector3 pInDirection, Vector3 pInNormal)
 		{
 			return pInDirection - 2f * Dot(pInNormal, pInDirection) * pInNormal;
 		}
-		public static Vector3 Project(Vector3 pV, Vector3 pOnNormal)
-		{
-			float sqr = Dot(pOnNormal, pOnNormal);
-			if (sqr < float.Epsilon) return zero;
-			return pOnNormal * (Dot(pV, pOnNormal) / sqr);
-		}
-		public static Vector3 ProjectOnPlane(Vector3 pV, Vector3 pPlaneNormal) { return pV - Project(pV, pPlaneNormal); }
 		/// <summary>Unsigned angle in degrees between two vectors (0 when either is zero).</summary>
 		public static float Angle(Vector3 pFrom, Vector3 pTo)
 		{
 			float d = Mathf.Clamp(Dot(pFrom.normalized, pTo.normalized), -1f, 1f);
 			return (float)Math.Acos(d) * Mathf.Rad2Deg;
-		}
-		public static Vector3 ClampMagnitude(Vector3 pV, float pMaxLength)
-		{
-			if (pV.sqrMagnitude > pMaxLength * pMaxLength) return pV.normalized * pMaxLength;
-			return pV;
 		}
 
 		#region Operators
@@ -137,11 +109,6 @@ namespace UnityEngine
 		public override string ToString()
 		{
 			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
-		}
-		public string ToString(string pFormat)
-		{
-			return "(" + x.ToString(pFormat, CultureInfo.InvariantCulture) + ", " + y.ToString(pFormat, CultureInfo.InvariantCulture)
-				+ ", " + z.ToString(pFormat, CultureInfo.InvariantCulture) + ")";
 		}
 	}
 }

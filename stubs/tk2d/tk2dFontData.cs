@@ -7,13 +7,4 @@ using UnityEngine;
 /// </summary>
 public class tk2dFontData : Object
 {
-	/// <summary>
-	/// A font asset for the host to hand to the game.
-	/// </summary>
-	public static tk2dFontData Create(string pName)
-	{
-		tk2dFontData result = new tk2dFontData();
-		result.name = pName;
-		return result;
-	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for 2D Toolkit's sprites, written for this project from the way the game's code uses
-// them. It is not 2D Toolkit's code: a sprite keeps its collection, id and name; nothing is drawn.
+// them. It is not 2D Toolkit's code: a sprite keeps its collection and sprite name; nothing is drawn.
 using UnityEngine;
 
 /// <summary>
@@ -8,32 +8,15 @@ using UnityEngine;
 public class tk2dBaseSprite : MonoBehaviour
 {
 	[SerializeField] private tk2dSpriteCollectionData _collection;
-	[SerializeField] private int _spriteId = -1;
 	[SerializeField] private string _spriteName = string.Empty;
 
 	/// <summary>
-	/// The collection the sprite comes from; setting it looks the current name up in the new
-	/// collection (id -1 when it lacks it).
+	/// The collection the sprite comes from; setting it keeps the current name.
 	/// </summary>
 	public tk2dSpriteCollectionData Collection
 	{
 		get { return _collection; }
-		set
-		{
-			_collection = value;
-			if (_collection != null && !string.IsNullOrEmpty(_spriteName))
-			{
-				_spriteId = _collection.spriteNames.IndexOf(_spriteName);
-			}
-		}
-	}
-
-	/// <summary>
-	/// The index of the sprite in its collection; -1 when it has none.
-	/// </summary>
-	public int spriteId
-	{
-		get { return _spriteId; }
+		set { _collection = value; }
 	}
 
 	/// <summary>
@@ -52,7 +35,6 @@ public class tk2dBaseSprite : MonoBehaviour
 	{
 		if (_collection == null)
 		{
-			_spriteId = -1;
 			_spriteName = pName ?? string.Empty;
 			return true;
 		}
@@ -63,7 +45,6 @@ public class tk2dBaseSprite : MonoBehaviour
 			return false;
 		}
 
-		_spriteId = id;
 		_spriteName = pName;
 		return true;
 	}
@@ -80,7 +61,6 @@ public class tk2dBaseSprite : MonoBehaviour
 		}
 
 		_collection = pCollection;
-		_spriteId = pId;
 		_spriteName = pCollection.GetSpriteName(pId);
 	}
 }

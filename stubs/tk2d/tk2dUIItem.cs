@@ -94,20 +94,6 @@ public class tk2dUIItem : MonoBehaviour
 			OnRelease();
 		}
 	}
-
-	/// <summary>
-	/// A press and release at the last touch position. Returns false when the press was ignored.
-	/// </summary>
-	public bool SimulateClick()
-	{
-		if (!SimulatePress(_touch.position))
-		{
-			return false;
-		}
-
-		SimulateRelease();
-		return true;
-	}
 	#endregion
 
 	/// <summary>
