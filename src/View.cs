@@ -1,5 +1,6 @@
 using System;
 using Hello.Validation;
+using SelleNo;
 using UnityEngine;
 
 /// <summary>
@@ -163,89 +164,6 @@ public abstract class View : ValidatableMonoBehaviour
 }
 
 /// <summary>
-/// The transition sequence of a View or ShowHidePanel: a HelloSequence, or a
-/// CalmefenSequencePlayer, on the child at a path.
-/// </summary>
-internal class TransitionSequence
-{
-	private HelloSequence _helloSequence;
-	private SelleNo.CalmefenSequencePlayer _player;
-
-	/// <summary>
-	/// The sequence at pPath below pRoot, or null when there is none.
-	/// </summary>
-	public static TransitionSequence Find(Transform pRoot, string pPath)
-	{
-		Transform target = pRoot.Find(pPath);
-		if (target == null)
-		{
-			return null;
-		}
-
-		HelloSequence helloSequence = target.GetComponent<HelloSequence>();
-		if (helloSequence != null)
-		{
-			return new TransitionSequence() { _helloSequence = helloSequence };
-		}
-
-		SelleNo.CalmefenSequencePlayer player = target.GetComponent<SelleNo.CalmefenSequencePlayer>();
-		if (player != null)
-		{
-			return new TransitionSequence() { _player = player };
-		}
-
-		return null;
-	}
-
-	public bool isPlaying
-	{
-		get
-		{
-			if (_helloSequence != null)
-			{
-				return _helloSequence.isPlaying && _helloSequence.gameObject.activeInHierarchy;
-			}
-			if (_player != null)
-			{
-				return _player.isPlaying && _player.gameObject.activeInHierarchy;
-			}
-			return false;
-		}
-	}
-
-	/// <summary>
-	/// Plays from the start.
-	/// </summary>
-	public void Play()
-	{
-		if (_helloSequence != null)
-		{
-			_helloSequence.Play();
-		}
-		else if (_player != null)
-		{
-			_player.Stop();
-			_player.Play();
-		}
-	}
-
-	public void Stop()
-	{
-		if (_helloSequence != null)
-		{
-			if (_helloSequence.isPlaying)
-			{
-				_helloSequence.Rewind();
-			}
-		}
-		else if (_player != null)
-		{
-			_player.Stop();
-		}
-	}
-}
-
-/// <summary>
 /// The transitions of a View or ShowHidePanel: its optional "_Sequences/SequenceIn" and
 /// "_Sequences/SequenceOut", the callback of the transition under way and when that began.
 /// </summary>
@@ -254,8 +172,8 @@ internal class Transition
 	const string SEQUENCE_IN = "_Sequences/SequenceIn";
 	const string SEQUENCE_OUT = "_Sequences/SequenceOut";
 
-	private TransitionSequence _sequenceIn;
-	private TransitionSequence _sequenceOut;
+	private CalmefenSequencePlayer _sequenceIn;
+	private CalmefenSequencePlayer _sequenceOut;
 	private Action _onComplete;
 	private float _startTime;
 
@@ -264,8 +182,14 @@ internal class Transition
 	/// </summary>
 	public void Find(Transform pRoot)
 	{
-		_sequenceIn = TransitionSequence.Find(pRoot, SEQUENCE_IN);
-		_sequenceOut = TransitionSequence.Find(pRoot, SEQUENCE_OUT);
+		_sequenceIn = FindSequence(pRoot, SEQUENCE_IN);
+		_sequenceOut = FindSequence(pRoot, SEQUENCE_OUT);
+	}
+
+	static CalmefenSequencePlayer FindSequence(Transform pRoot, string pPath)
+	{
+		Transform target = pRoot.Find(pPath);
+		return target == null ? null : target.GetComponent<CalmefenSequencePlayer>();
 	}
 
 	/// <summary>
@@ -278,7 +202,7 @@ internal class Transition
 		_onComplete = pOnComplete;
 		_startTime = Time.realtimeSinceStartup;
 
-		TransitionSequence sequence = pIn ? _sequenceIn : _sequenceOut;
+		CalmefenSequencePlayer sequence = pIn ? _sequenceIn : _sequenceOut;
 		if (sequence != null)
 		{
 			sequence.Play();
@@ -314,8 +238,8 @@ internal class Transition
 	/// </summary>
 	public bool IsFinished(bool pIn)
 	{
-		TransitionSequence sequence = pIn ? _sequenceIn : _sequenceOut;
-		return Time.realtimeSinceStartup > _startTime && (sequence == null || !sequence.isPlaying);
+		CalmefenSequencePlayer sequence = pIn ? _sequenceIn : _sequenceOut;
+		return Time.realtimeSinceStartup > _startTime && (sequence == null || !sequence.isPlaying || !sequence.gameObject.activeInHierarchy);
 	}
 
 	/// <summary>

@@ -110,6 +110,35 @@ public class CoreRulesTests : TestWorld
 	}
 
 	[Fact]
+	public void AViewTransitionLastsWhileItsSequencePlaysAndThenCallsBack()
+	{
+		var root = new GameObject("ViewLoad");
+		root.SetActive(false);
+		Transform sequences = Build.Obj("_Sequences", root.transform).transform;
+		Build.ScaleSequence("SequenceIn", sequences, 0.5f, root.transform, Vector3.zero, Vector3.one);
+		Build.ScaleSequence("SequenceOut", sequences, 0.5f, root.transform, Vector3.one, Vector3.zero);
+		Build.Add<tk2dTextMesh>("LabelTitle", root.transform);
+		Build.Add<tk2dTextMesh>("LabelLoadInfo", root.transform);
+		var view = root.AddComponent<ViewLoad>();
+		int calls = 0;
+
+		view.TransitionIn(() => calls++);
+		StandIn.Run(0.3f);
+		Assert.Equal(View.State.SHOWING, view.state);
+		StandIn.Run(0.4f);
+		Assert.Equal(View.State.SHOW, view.state);
+		Assert.Equal(1, calls);
+
+		view.TransitionOut(() => calls++);
+		StandIn.Run(0.3f);
+		Assert.True(root.activeSelf);
+		StandIn.Run(0.4f);
+		Assert.False(root.activeSelf);
+		Assert.Equal(View.State.HIDING, view.state);
+		Assert.Equal(2, calls);
+	}
+
+	[Fact]
 	public void ChainReactionRunsEventsInOrderWithDelaysAndWaits()
 	{
 		float now = 0;
