@@ -16,9 +16,7 @@ public class Hello2dButton : ValidatableMonoBehaviour
 	[NonSerialized] public Action onClicked;
 
 	[NonSerialized] private tk2dUIItem _uiItem;
-	[NonSerialized] private bool _isSubscribed;
 	[NonSerialized] private bool _isPressed;
-	[NonSerialized] private bool _isClickPending;
 
 	protected override void OnValidateComponent(ValidationResultHandler pResultHandler)
 	{
@@ -26,9 +24,14 @@ public class Hello2dButton : ValidatableMonoBehaviour
 		ValidateNotNull(_uiItem, typeof(tk2dUIItem), string.Empty);
 	}
 
+	/// <summary>
+	/// Input reaches the button only while it is enabled and active.
+	/// </summary>
 	void OnEnable()
 	{
-		Subscribe();
+		_uiItem = GetComponent<tk2dUIItem>();
+		_uiItem.OnDown += HandleDown;
+		_uiItem.OnUp += HandleUp;
 	}
 
 	/// <summary>
@@ -36,9 +39,9 @@ public class Hello2dButton : ValidatableMonoBehaviour
 	/// </summary>
 	void OnDisable()
 	{
-		Unsubscribe();
+		_uiItem.OnDown -= HandleDown;
+		_uiItem.OnUp -= HandleUp;
 
-		_isClickPending = false;
 		if (_isPressed)
 		{
 			_isPressed = false;
@@ -46,99 +49,17 @@ public class Hello2dButton : ValidatableMonoBehaviour
 		}
 	}
 
-	void OnDestroy()
-	{
-		Unsubscribe();
-	}
-
-	void Subscribe()
-	{
-		if (_isSubscribed)
-		{
-			return;
-		}
-
-		if (_uiItem == null)
-		{
-			_uiItem = GetComponent<tk2dUIItem>();
-		}
-		if (_uiItem == null)
-		{
-			return;
-		}
-
-		_uiItem.OnDown += HandleDown;
-		_uiItem.OnUp += HandleUp;
-		_uiItem.OnClick += HandleClick;
-		_isSubscribed = true;
-	}
-
-	void Unsubscribe()
-	{
-		if (!_isSubscribed)
-		{
-			return;
-		}
-
-		_isSubscribed = false;
-		// The item may be gone already when the object is destroyed.
-		if (!ReferenceEquals(_uiItem, null))
-		{
-			_uiItem.OnDown -= HandleDown;
-			_uiItem.OnUp -= HandleUp;
-			_uiItem.OnClick -= HandleClick;
-		}
-	}
-
-	bool acceptsInput
-	{
-		get { return enabled && gameObject.activeInHierarchy; }
-	}
-
 	void HandleDown()
 	{
-		if (!acceptsInput || _isPressed)
-		{
-			return;
-		}
-
 		_isPressed = true;
-		_isClickPending = false;
 		OnDown();
 	}
 
 	void HandleUp()
 	{
-		if (!_isPressed)
-		{
-			return;
-		}
-
 		_isPressed = false;
-		_isClickPending = acceptsInput;
 		OnUp();
-	}
-
-	void HandleClick()
-	{
-		if (!_isClickPending)
-		{
-			return;
-		}
-
-		_isClickPending = false;
-		if (acceptsInput)
-		{
-			OnClicked();
-		}
-	}
-
-	/// <summary>
-	/// True from a press until its release.
-	/// </summary>
-	public bool isPressed
-	{
-		get { return _isPressed; }
+		OnClicked();
 	}
 
 	protected virtual void OnDown()

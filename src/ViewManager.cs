@@ -10,40 +10,18 @@ public class ViewManager : MonoBehaviour
 {
 	private List<View> _views = new List<View>();
 
+	/// <summary>
+	/// Takes in every view below this object (inactive ones too); each is validated and hidden.
+	/// </summary>
 	void Awake()
 	{
-		CollectViews();
-	}
-
-	/// <summary>
-	/// Takes in every view below this object (inactive ones too) that is not known yet; each is
-	/// validated and hidden at once.
-	/// </summary>
-	void CollectViews()
-	{
-		View[] found = GetComponentsInChildren<View>(true);
-		for (int i = 0; i < found.Length; i++)
+		_views.AddRange(GetComponentsInChildren<View>(true));
+		foreach (View view in _views)
 		{
-			if (!_views.Contains(found[i]))
-			{
-				_views.Add(found[i]);
-				// Its elements must be looked up before a state uses them, even if the view has
-				// never been active for its own Awake to run.
-				found[i].EnsureValidated();
-				found[i].Hide();
-			}
-		}
-	}
-
-	/// <summary>
-	/// A view that is not below this manager is adopted as it is.
-	/// </summary>
-	void Register(View pView)
-	{
-		if (!_views.Contains(pView))
-		{
-			_views.Add(pView);
-			pView.EnsureValidated();
+			// Its elements must be looked up before a state uses them, even if the view has
+			// never been active for its own Awake to run.
+			view.EnsureValidated();
+			view.Hide();
 		}
 	}
 
@@ -52,34 +30,12 @@ public class ViewManager : MonoBehaviour
 	/// </summary>
 	public T GetView<T>() where T : View
 	{
-		_views.RemoveAll(p => p == null);
-
-		T result = FindView<T>();
-		if (result == null)
-		{
-			// Views added below the manager after it loaded are picked up here.
-			CollectViews();
-			result = FindView<T>();
-		}
-
+		T result = _views.Find(p => p is T) as T;
 		if (result == null)
 		{
 			Debug.LogError("ViewManager has no view " + typeof(T).Name);
 		}
 		return result;
-	}
-
-	T FindView<T>() where T : View
-	{
-		for (int i = 0; i < _views.Count; i++)
-		{
-			T view = _views[i] as T;
-			if (view != null)
-			{
-				return view;
-			}
-		}
-		return null;
 	}
 
 	/// <summary>
@@ -88,32 +44,15 @@ public class ViewManager : MonoBehaviour
 	/// </summary>
 	public void SetShowingViews(params View[] pViews)
 	{
-		List<View> wanted = new List<View>();
-		if (pViews != null)
+		foreach (View view in _views)
 		{
-			for (int i = 0; i < pViews.Length; i++)
-			{
-				if (pViews[i] != null && !wanted.Contains(pViews[i]))
-				{
-					wanted.Add(pViews[i]);
-					Register(pViews[i]);
-				}
-			}
-		}
-
-		_views.RemoveAll(p => p == null);
-
-		// A copy, since a callback may change the list.
-		View[] views = _views.ToArray();
-		foreach (View view in views)
-		{
-			if (!wanted.Contains(view) && (view.state == View.State.SHOW || view.state == View.State.SHOWING))
+			if (Array.IndexOf(pViews, view) < 0 && (view.state == View.State.SHOW || view.state == View.State.SHOWING))
 			{
 				view.TransitionOut();
 			}
 		}
 
-		foreach (View view in wanted)
+		foreach (View view in pViews)
 		{
 			if (view.state == View.State.HIDING || view.state == View.State.TRANSITIONING_OUT)
 			{
@@ -124,7 +63,7 @@ public class ViewManager : MonoBehaviour
 
 	public void TransitionIn(View pView)
 	{
-		TransitionIn(pView, null);
+		pView.TransitionIn();
 	}
 
 	/// <summary>
@@ -132,34 +71,12 @@ public class ViewManager : MonoBehaviour
 	/// </summary>
 	public void TransitionIn(View pView, Action pOnComplete)
 	{
-		if (pView == null)
-		{
-			Debug.LogError("ViewManager.TransitionIn without a view");
-			return;
-		}
-
-		Register(pView);
 		pView.TransitionIn(pOnComplete);
 	}
 
 	public void TransitionOut(View pView)
 	{
-		TransitionOut(pView, null);
-	}
-
-	/// <summary>
-	/// Hides pView; pOnComplete runs once it is hidden.
-	/// </summary>
-	public void TransitionOut(View pView, Action pOnComplete)
-	{
-		if (pView == null)
-		{
-			Debug.LogError("ViewManager.TransitionOut without a view");
-			return;
-		}
-
-		Register(pView);
-		pView.TransitionOut(pOnComplete);
+		pView.TransitionOut();
 	}
 
 	/// <summary>
@@ -167,15 +84,7 @@ public class ViewManager : MonoBehaviour
 	/// </summary>
 	public bool IsTransitioning()
 	{
-		for (int i = 0; i < _views.Count; i++)
-		{
-			View view = _views[i];
-			if (view != null && (view.state == View.State.SHOWING || view.state == View.State.TRANSITIONING_OUT))
-			{
-				return true;
-			}
-		}
-		return false;
+		return _views.Exists(p => p.state == View.State.SHOWING || p.state == View.State.TRANSITIONING_OUT);
 	}
 
 	/// <summary>
@@ -183,6 +92,6 @@ public class ViewManager : MonoBehaviour
 	/// </summary>
 	public View[] GetShowingViews()
 	{
-		return _views.FindAll(p => p != null && p.state != View.State.HIDING).ToArray();
+		return _views.FindAll(p => p.state != View.State.HIDING).ToArray();
 	}
 }

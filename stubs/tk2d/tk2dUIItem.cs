@@ -5,16 +5,13 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Something that can be touched. A press raises OnDown; the release raises OnUp, then OnClick,
-/// then OnRelease. While it is held the tk2dUIManager raises OnInputUpdate every frame.
+/// Something that can be touched. A press raises OnDown; the release raises OnUp. While it is held the tk2dUIManager raises OnInputUpdate every frame.
 /// </summary>
 public class tk2dUIItem : MonoBehaviour
 {
 	// Handlers and the touch belong to this item: Instantiate does not copy them.
 	[field: NonSerialized] public event Action OnDown;
 	[field: NonSerialized] public event Action OnUp;
-	[field: NonSerialized] public event Action OnClick;
-	[field: NonSerialized] public event Action OnRelease;
 
 	[NonSerialized] private tk2dUITouch _touch;
 	[NonSerialized] private bool _isPressed;
@@ -25,11 +22,6 @@ public class tk2dUIItem : MonoBehaviour
 	public tk2dUITouch Touch
 	{
 		get { return _touch; }
-	}
-
-	public bool IsPressed
-	{
-		get { return _isPressed; }
 	}
 
 	#region Host input
@@ -69,7 +61,7 @@ public class tk2dUIItem : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The holding touch is lifted: OnUp, OnClick, OnRelease. Ignored when the item is not held.
+	/// The holding touch is lifted: OnUp. Ignored when the item is not held.
 	/// </summary>
 	public void SimulateRelease()
 	{
@@ -84,14 +76,6 @@ public class tk2dUIItem : MonoBehaviour
 		if (OnUp != null)
 		{
 			OnUp();
-		}
-		if (OnClick != null)
-		{
-			OnClick();
-		}
-		if (OnRelease != null)
-		{
-			OnRelease();
 		}
 	}
 	#endregion

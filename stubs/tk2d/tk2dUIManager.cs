@@ -38,43 +38,12 @@ public class tk2dUIManager : MonoBehaviour
 	/// </summary>
 	public static tk2dUIManager Instance__NoCreate
 	{
-		get { return _instance != null ? _instance : null; }
-	}
-
-	void Awake()
-	{
-		if (_instance == null)
-		{
-			_instance = this;
-		}
-	}
-
-	void OnDestroy()
-	{
-		if (_instance == this)
-		{
-			_instance = null;
-		}
-	}
-
-	/// <summary>
-	/// True while any item is held.
-	/// </summary>
-	public bool isAnyItemPressed
-	{
-		get
-		{
-			_pressedItems.RemoveAll(p => p == null || !p.IsPressed);
-			return _pressedItems.Count > 0;
-		}
+		get { return _instance; }
 	}
 
 	internal void AddPressedItem(tk2dUIItem pItem)
 	{
-		if (!_pressedItems.Contains(pItem))
-		{
-			_pressedItems.Add(pItem);
-		}
+		_pressedItems.Add(pItem);
 	}
 
 	internal void RemovePressedItem(tk2dUIItem pItem)
@@ -84,7 +53,8 @@ public class tk2dUIManager : MonoBehaviour
 
 	void Update()
 	{
-		if (isAnyItemPressed && OnInputUpdate != null)
+		_pressedItems.RemoveAll(p => p == null);
+		if (_pressedItems.Count > 0 && OnInputUpdate != null)
 		{
 			OnInputUpdate();
 		}
