@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using System.Text.Encodings.Web;
+using System.Text.Json;
 
 namespace RalneTor
 {
@@ -25,6 +27,9 @@ namespace RalneTor
 		JSONNode _parent;
 		string _parentKey;
 		int _parentIndex;
+
+		// Strings are written with only the escapes JSON needs, so other text stays readable.
+		static readonly JsonSerializerOptions WRITE_OPTIONS = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
 		public JSONNode()
 		{
@@ -365,31 +370,7 @@ namespace RalneTor
 
 		static void WriteString(StringBuilder pBuilder, string pText)
 		{
-			pBuilder.Append('"');
-			foreach (char c in pText)
-			{
-				switch (c)
-				{
-				case '"': pBuilder.Append("\\\""); break;
-				case '\\': pBuilder.Append("\\\\"); break;
-				case '\b': pBuilder.Append("\\b"); break;
-				case '\f': pBuilder.Append("\\f"); break;
-				case '\n': pBuilder.Append("\\n"); break;
-				case '\r': pBuilder.Append("\\r"); break;
-				case '\t': pBuilder.Append("\\t"); break;
-				default:
-					if (c < ' ' || c == '\u2028' || c == '\u2029')
-					{
-						pBuilder.Append("\\u").Append(((int)c).ToString("x4", CultureInfo.InvariantCulture));
-					}
-					else
-					{
-						pBuilder.Append(c);
-					}
-					break;
-				}
-			}
-			pBuilder.Append('"');
+			pBuilder.Append(JsonSerializer.Serialize(pText, WRITE_OPTIONS));
 		}
 
 		#endregion
@@ -397,279 +378,50 @@ namespace RalneTor
 		#region Parsing
 
 		/// <summary>
-		/// Parses one JSON value (an optional byte order mark and surrounding white space allowed).
-		/// Malformed text throws a FormatException naming the position.
+		/// Parses one JSON value; malformed text throws.
 		/// </summary>
 		public static JSONNode CreateFromString(string pJson)
 		{
-			if (pJson == null)
+			using (JsonDocument document = JsonDocument.Parse(pJson))
 			{
-				throw new ArgumentNullException("pJson");
+				return FromElement(document.RootElement);
 			}
-
-			Parser parser = new Parser(pJson);
-			if (parser.position < pJson.Length && pJson[parser.position] == '\uFEFF')
-			{
-				parser.position++;
-			}
-			JSONNode result = parser.ParseValue();
-			parser.SkipWhiteSpace();
-			if (parser.position < pJson.Length)
-			{
-				throw parser.Error("unexpected text after the value");
-			}
-			return result;
 		}
 
-		class Parser
+		static JSONNode FromElement(JsonElement pElement)
 		{
-			string _text;
-			public int position;
-
-			public Parser(string pText)
+			JSONNode node = new JSONNode();
+			switch (pElement.ValueKind)
 			{
-				_text = pText;
-			}
-
-			public FormatException Error(string pMessage)
-			{
-				return new FormatException(string.Format("JSON: {0} at {1}", pMessage, position));
-			}
-
-			public void SkipWhiteSpace()
-			{
-				while (position < _text.Length)
-				{
-					char c = _text[position];
-					if (c != ' ' && c != '\t' && c != '\n' && c != '\r')
-					{
-						break;
-					}
-					position++;
-				}
-			}
-
-			char Peek()
-			{
-				if (position >= _text.Length)
-				{
-					throw Error("unexpected end");
-				}
-				return _text[position];
-			}
-
-			void Expect(char pChar)
-			{
-				if (Peek() != pChar)
-				{
-					throw Error(string.Format("'{0}' expected", pChar));
-				}
-				position++;
-			}
-
-			public JSONNode ParseValue()
-			{
-				SkipWhiteSpace();
-				char c = Peek();
-				switch (c)
-				{
-				case '{':
-					return ParseDictionary();
-				case '[':
-					return ParseList();
-				case '"':
-					return new JSONNode() { _type = NodeType.TEXT, _value = ParseString() };
-				case 't':
-					ParseWord("true");
-					return new JSONNode() { _type = NodeType.BOOL, _value = "true" };
-				case 'f':
-					ParseWord("false");
-					return new JSONNode() { _type = NodeType.BOOL, _value = "false" };
-				case 'n':
-					ParseWord("null");
-					return new JSONNode();
-				default:
-					if (c == '-' || (c >= '0' && c <= '9'))
-					{
-						return new JSONNode() { _type = NodeType.NUMBER, _value = ParseNumber() };
-					}
-					throw Error(string.Format("unexpected '{0}'", c));
-				}
-			}
-
-			JSONNode ParseDictionary()
-			{
-				JSONNode node = new JSONNode();
-				node.BecomeDictionary();
-				Expect('{');
-				SkipWhiteSpace();
-				if (Peek() == '}')
-				{
-					position++;
-					return node;
-				}
-				while (true)
-				{
-					SkipWhiteSpace();
-					if (Peek() != '"')
-					{
-						throw Error("key expected");
-					}
-					string key = ParseString();
-					SkipWhiteSpace();
-					Expect(':');
-					node.AddProperty(key, ParseValue());
-					SkipWhiteSpace();
-					if (Peek() == ',')
-					{
-						position++;
-						continue;
-					}
-					Expect('}');
-					return node;
-				}
-			}
-
-			JSONNode ParseList()
-			{
-				JSONNode node = new JSONNode();
+			case JsonValueKind.String:
+				node._type = NodeType.TEXT;
+				node._value = pElement.GetString();
+				break;
+			case JsonValueKind.Number:
+				node._type = NodeType.NUMBER;
+				node._value = pElement.GetRawText();
+				break;
+			case JsonValueKind.True:
+			case JsonValueKind.False:
+				node._type = NodeType.BOOL;
+				node._value = pElement.GetRawText();
+				break;
+			case JsonValueKind.Array:
 				node.BecomeList();
-				Expect('[');
-				SkipWhiteSpace();
-				if (Peek() == ']')
+				foreach (JsonElement item in pElement.EnumerateArray())
 				{
-					position++;
-					return node;
+					node._list.Add(FromElement(item));
 				}
-				while (true)
+				break;
+			case JsonValueKind.Object:
+				node.BecomeDictionary();
+				foreach (JsonProperty property in pElement.EnumerateObject())
 				{
-					node._list.Add(ParseValue());
-					SkipWhiteSpace();
-					if (Peek() == ',')
-					{
-						position++;
-						continue;
-					}
-					Expect(']');
-					return node;
+					node.AddProperty(property.Name, FromElement(property.Value));
 				}
+				break;
 			}
-
-			string ParseString()
-			{
-				Expect('"');
-				StringBuilder builder = new StringBuilder();
-				while (true)
-				{
-					char c = Peek();
-					position++;
-					if (c == '"')
-					{
-						return builder.ToString();
-					}
-					if (c < ' ')
-					{
-						position--;
-						throw Error("control character in string");
-					}
-					if (c != '\\')
-					{
-						builder.Append(c);
-						continue;
-					}
-
-					char escape = Peek();
-					position++;
-					switch (escape)
-					{
-					case '"': builder.Append('"'); break;
-					case '\\': builder.Append('\\'); break;
-					case '/': builder.Append('/'); break;
-					case 'b': builder.Append('\b'); break;
-					case 'f': builder.Append('\f'); break;
-					case 'n': builder.Append('\n'); break;
-					case 'r': builder.Append('\r'); break;
-					case 't': builder.Append('\t'); break;
-					case 'u':
-						if (position + 4 > _text.Length)
-						{
-							throw Error("unexpected end");
-						}
-						int code;
-						if (!int.TryParse(_text.Substring(position, 4), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out code))
-						{
-							throw Error("bad \\u escape");
-						}
-						// Surrogate pairs arrive as two escapes and are kept as the two chars.
-						builder.Append((char)code);
-						position += 4;
-						break;
-					default:
-						position--;
-						throw Error(string.Format("bad escape '\\{0}'", escape));
-					}
-				}
-			}
-
-			/// <summary>
-			/// Checks the JSON number grammar and keeps the literal as written.
-			/// </summary>
-			string ParseNumber()
-			{
-				int start = position;
-				if (_text[position] == '-')
-				{
-					position++;
-				}
-				if (position < _text.Length && _text[position] == '0')
-				{
-					position++;
-				}
-				else if (!SkipDigits())
-				{
-					throw Error("digit expected");
-				}
-				if (position < _text.Length && _text[position] == '.')
-				{
-					position++;
-					if (!SkipDigits())
-					{
-						throw Error("digit expected");
-					}
-				}
-				if (position < _text.Length && (_text[position] == 'e' || _text[position] == 'E'))
-				{
-					position++;
-					if (position < _text.Length && (_text[position] == '+' || _text[position] == '-'))
-					{
-						position++;
-					}
-					if (!SkipDigits())
-					{
-						throw Error("digit expected");
-					}
-				}
-				return _text.Substring(start, position - start);
-			}
-
-			bool SkipDigits()
-			{
-				int start = position;
-				while (position < _text.Length && _text[position] >= '0' && _text[position] <= '9')
-				{
-					position++;
-				}
-				return position > start;
-			}
-
-			void ParseWord(string pWord)
-			{
-				if (string.CompareOrdinal(_text, position, pWord, 0, pWord.Length) != 0)
-				{
-					throw Error(string.Format("'{0}' expected", pWord));
-				}
-				position += pWord.Length;
-			}
+			return node;
 		}
 
 		#endregion
