@@ -1,22 +1,20 @@
 // Stand-in for the Unity engine, written for this project from the game's calls (not Unity's code):
-// PlayerPrefs, kept in a small text file (StandIn.prefsFile) so saved progress survives a restart.
+// PlayerPrefs, kept in a small JSON file (StandIn.prefsFile) so saved progress survives a restart.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
+using System.Text.Json;
 
 namespace UnityEngine
 {
 	/// <summary>
-	/// Saved strings. The file has one "key=value" line per entry; the value starts with its kind
-	/// ("s:" for a string); '\', '=' and line breaks are escaped with '\'. It is read on first use and
+	/// Saved strings, kept as a JSON object in StandIn.prefsFile. It is read on first use and
 	/// written on every change and on Save.
 	/// </summary>
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, string> _values;
 
-		#region Get and set
 		public static string GetString(string pKey)
 		{
 			return GetString(pKey, string.Empty);
@@ -24,13 +22,14 @@ namespace UnityEngine
 
 		public static string GetString(string pKey, string pDefault)
 		{
-			string value = Get(pKey, "s:");
-			return value ?? pDefault;
+			string value;
+			return values.TryGetValue(pKey, out value) ? value : pDefault;
 		}
 
 		public static void SetString(string pKey, string pValue)
 		{
-			Set(pKey, "s:" + pValue);
+			values[pKey] = pValue;
+			Save();
 		}
 
 		/// <summary>
@@ -38,41 +37,15 @@ namespace UnityEngine
 		/// </summary>
 		public static void Save()
 		{
-			var text = new StringBuilder();
-			var keys = new List<string>(values.Keys);
-			keys.Sort(StringComparer.Ordinal);
-			foreach (string key in keys)
-			{
-				text.Append(Escape(key)).Append('=').Append(Escape(values[key])).Append('\n');
-			}
 			try
 			{
-				string folder = Path.GetDirectoryName(Path.GetFullPath(StandIn.prefsFile));
-				Directory.CreateDirectory(folder);
-				File.WriteAllText(StandIn.prefsFile, text.ToString());
+				Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(StandIn.prefsFile)));
+				File.WriteAllText(StandIn.prefsFile, JsonSerializer.Serialize(values));
 			}
 			catch (Exception e)
 			{
 				Debug.LogWarning("PlayerPrefs could not be saved to " + StandIn.prefsFile + ": " + e.Message);
 			}
-		}
-		#endregion
-
-		#region Storage
-		static string Get(string pKey, string pKind)
-		{
-			string value;
-			if (values.TryGetValue(pKey, out value) && value.StartsWith(pKind, StringComparison.Ordinal))
-			{
-				return value.Substring(pKind.Length);
-			}
-			return null;
-		}
-
-		static void Set(string pKey, string pValue)
-		{
-			values[pKey] = pValue;
-			Save();
 		}
 
 		static Dictionary<string, string> values
@@ -81,18 +54,9 @@ namespace UnityEngine
 			{
 				if (_values == null)
 				{
-					_values = new Dictionary<string, string>();
-					if (File.Exists(StandIn.prefsFile))
-					{
-						foreach (string line in File.ReadAllLines(StandIn.prefsFile))
-						{
-							int separator = FindSeparator(line);
-							if (separator > 0)
-							{
-								_values[Unescape(line.Substring(0, separator))] = Unescape(line.Substring(separator + 1));
-							}
-						}
-					}
+					_values = File.Exists(StandIn.prefsFile)
+						? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(StandIn.prefsFile))
+						: new Dictionary<string, string>();
 				}
 				return _values;
 			}
@@ -105,43 +69,5 @@ namespace UnityEngine
 		{
 			_values = null;
 		}
-
-		static int FindSeparator(string pLine)
-		{
-			for (int i = 0; i < pLine.Length; i++)
-			{
-				if (pLine[i] == '\\')
-				{
-					i++;
-				}
-				else if (pLine[i] == '=')
-				{
-					return i;
-				}
-			}
-			return -1;
-		}
-
-		static string Escape(string pText)
-		{
-			return pText.Replace("\\", "\\\\").Replace("=", "\\=").Replace("\n", "\\n").Replace("\r", "\\r");
-		}
-
-		static string Unescape(string pText)
-		{
-			var result = new StringBuilder(pText.Length);
-			for (int i = 0; i < pText.Length; i++)
-			{
-				char c = pText[i];
-				if (c == '\\' && i + 1 < pText.Length)
-				{
-					c = pText[++i];
-					c = c == 'n' ? '\n' : c == 'r' ? '\r' : c;
-				}
-				result.Append(c);
-			}
-			return result.ToString();
-		}
-		#endregion
 	}
 }
