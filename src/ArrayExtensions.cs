@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 public static class ArrayExtensions
 {
@@ -48,15 +49,7 @@ public static class ArrayExtensions
 	/// </summary>
 	public static T[] FindAll<T>(this T[] pArray, Predicate<T> pMatch)
 	{
-		List<T> result = new List<T>();
-		foreach (var item in pArray)
-		{
-			if (pMatch(item))
-			{
-				result.Add(item);
-			}
-		}
-		return result.ToArray();
+		return Array.FindAll(pArray, pMatch);
 	}
 
 	/// <summary>
@@ -64,18 +57,7 @@ public static class ArrayExtensions
 	/// </summary>
 	public static T[] Sort<T>(this T[] pArray, Comparison<T> pComparison)
 	{
-		// Insertion sort: stable, and the arrays sorted here are short.
-		for (int i = 1; i < pArray.Length; i++)
-		{
-			T item = pArray[i];
-			int j = i - 1;
-			while (j >= 0 && pComparison(pArray[j], item) > 0)
-			{
-				pArray[j + 1] = pArray[j];
-				j--;
-			}
-			pArray[j + 1] = item;
-		}
+		pArray.OrderBy(p => p, Comparer<T>.Create(pComparison)).ToArray().CopyTo(pArray, 0);
 		return pArray;
 	}
 
