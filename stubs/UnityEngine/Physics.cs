@@ -21,7 +21,7 @@ namespace UnityEngine
 	/// <summary>
 	/// Plain physics: no gravity, no ground and no collision response. Each fixed step moves the non-kinematic
 	/// rigidbodies by their velocities, then reports BoxColliders that started or stopped overlapping
-	/// (OnTriggerEnter/OnTriggerExit, OnCollisionEnter/OnCollisionExit). Raycast and SphereCast test BoxColliders.
+	/// (OnTriggerEnter/OnTriggerExit, OnCollisionEnter). Raycast and SphereCast test BoxColliders.
 	/// </summary>
 	public static class Physics
 	{
@@ -125,15 +125,11 @@ namespace UnityEngine
 
 			foreach (Contact c in exited)
 			{
+				// The game listens for the end of a trigger contact only.
 				if (c.isTrigger)
 				{
 					Send(c.receiversA, "OnTriggerExit", c.collisionForA.collider);
 					Send(c.receiversB, "OnTriggerExit", c.collisionForB.collider);
-				}
-				else
-				{
-					Send(c.receiversA, "OnCollisionExit", c.collisionForA);
-					Send(c.receiversB, "OnCollisionExit", c.collisionForB);
 				}
 			}
 			foreach (Contact c in entered)
