@@ -15,10 +15,10 @@ public class CarPIDSteering : MonoBehaviour {
 	public float velocityModifier = 1f;
 
 	/// <summary>
-	/// Heading error in degrees to sideways force at the car's front. A derivative factor above about
-	/// 1 makes the steering chatter at the 0.02 s physics step.
+	/// Heading error in degrees to sideways force at the car's front. A derivative factor of 0.8 or
+	/// more makes the steering chatter at the 0.02 s physics step, and the car drifts sideways.
 	/// </summary>
-	public VectorPID steeringPID = new VectorPID(4f, 0f, 0.8f);
+	public VectorPID steeringPID = new VectorPID(4f, 0f, 0.4f);
 
 	/// <summary>
 	/// Speed error in units per second to a forward impulse, which BoxCar caps at maxEngineImpulse;
@@ -26,8 +26,6 @@ public class CarPIDSteering : MonoBehaviour {
 	/// the car accelerates and then overshoot.
 	/// </summary>
 	public VectorPID throttlePID = new VectorPID(0.05f, 0f, 0f);
-
-	public float currentVelocity;
 
 	// Time of the last UpdateSteer; a longer gap than a few steps means a new run.
 	float lastUpdateTime = -1f;
@@ -54,8 +52,7 @@ public class CarPIDSteering : MonoBehaviour {
 		// Signed shortest angle from the car heading to the target heading; positive is to the right.
 		float angleOff = Mathf.DeltaAngle(carAngle, targetAngle);
 
-		currentVelocity = pCar.forwardVelocity;
-		float speedError = targetVelocity * velocityModifier - currentVelocity;
+		float speedError = targetVelocity * velocityModifier - pCar.forwardVelocity;
 
 		// After a pause (a pooled car coming back, say) the PIDs restart, primed with the current
 		// errors so the derivative does not jump on the first step.
