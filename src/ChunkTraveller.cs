@@ -209,7 +209,8 @@ public class ChunkTraveller : MonoBehaviour {
 
         float hit;
 
-        if (plane.Raycast(ray, out hit)) {
+        // Only a target moving toward the edge bounces; one moving back toward the centre goes on.
+        if (Vector3.Dot(velocity, plane.normal) < 0f && plane.Raycast(ray, out hit)) {
             Debug.DrawRay(ray.origin, ray.direction * hit, Color.yellow);
 
             float distanceTraveled = velocity.magnitude * Time.deltaTime;
