@@ -42,7 +42,7 @@ public class CarController : MonoBehaviour {
 		rigidbody.rotation = turn * transform.rotation;
 
 		Vector3 velocity = turn * rigidbody.velocity;
-		Vector3 right = turn * transform.right;
+		Vector3 right = transform.right;
 		rigidbody.velocity = velocity - right * Vector3.Dot(velocity, right) * grip;
 	}
 }
