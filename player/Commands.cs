@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Runs the player's commands, one a line: click NAME, hold NAME SECONDS, key KEYCODE,
-/// holdkey KEYCODE SECONDS, drag NAME DX DY, wait SECONDS, show, quit. Each returns what the player
-/// prints afterwards: an error line for a command it can't run, then the screen.
+/// holdkey KEYCODE SECONDS, drag NAME DX DY, background, wait SECONDS, show, quit. Each returns
+/// what the player prints afterwards: an error line for a command it can't run, then the screen.
 /// </summary>
 public static class CommandRunner
 {
@@ -107,6 +107,13 @@ public static class CommandRunner
 				StandIn.Frame();
 				return null;
 			}
+			case "background":
+				// As the engine does when the application goes to the background and comes back.
+				StandIn.Pause(true);
+				StandIn.Frame();
+				StandIn.Pause(false);
+				StandIn.Frame();
+				return null;
 			case "wait":
 				StandIn.Run(Number(pWords[1]));
 				return null;
