@@ -161,7 +161,11 @@ public class GameplayTests : GameWorld
 		Assert.False(player.transform.parent.Find("Runner").gameObject.activeSelf);
 
 		// Eight road chunks and twelve difficulty chunks cover 1000 units only while the ones behind go back.
-		StandIn.Run(20f);
+		StandIn.Run(10f);
+		Object[] early = Object.FindObjectsOfType(typeof(HelloPooledPrefab));
+		StandIn.Run(10f);
+		// The boxes and rocks left behind went back to HelloPool, and some of them are out again.
+		Assert.NotEmpty(Object.FindObjectsOfType(typeof(HelloPooledPrefab)).Intersect(early));
 		Assert.True(player.transform.position.z > 900f && player.rigidbody.velocity.z > 45f);
 		ChunkTraveller traveller = session.gameRoot.traveller;
 		Assert.True(traveller.currentSplineChunk.transform.position.z > 800f);
@@ -180,16 +184,23 @@ public class GameplayTests : GameWorld
 	[Fact]
 	public void TheHudButtonsAndTheArrowKeysSteerAndTheRoadsEdgesHoldThePlayer()
 	{
-		Start(1);
-		Assert.Equal("Runner", player.name);
-		Play("hold ButtonSteerLeft 0.5", "wait 0.5");
+		// From a fresh save through the menu, as a player starts.
+		GameHost.Setup();
+		Play("wait 3", "click ButtonStart", "wait 6", "click Level_00", "wait 2", "click ButtonPlay", "wait 2", "click ButtonSkip", "wait 2");
+		Play("hold ButtonSteerLeft 0.5", "wait 1");
 		float x = player.transform.position.x;
 		Assert.True(x < -1f);
+		// Once steered, the player holds its new lane.
+		Play("wait 2");
+		Assert.InRange(player.transform.position.x, x - 0.3f, x + 0.3f);
 		Play("holdkey RightArrow 1", "wait 0.5");
 		Assert.True(player.transform.position.x > x + 2f);
 
 		Play("holdkey RightArrow 3");
 		Assert.InRange(player.transform.position.x, 10f, 13.5f);
+		// From the edge it steers back toward the centre.
+		Play("holdkey LeftArrow 1", "wait 0.5");
+		Assert.True(player.transform.position.x < 11f);
 	}
 
 	[Fact]
@@ -421,9 +432,9 @@ public class GameplayTests : GameWorld
 		Assert.IsType<StatePause>(session.currentState);
 		Play("key Escape");
 		Assert.IsType<StateGameTrucking>(session.currentState);
-		StandIn.Pause(true);
-		StandIn.Frame();
+		Play("background");
 		Assert.IsType<StatePause>(session.currentState);
+		Assert.True(Showing<ViewPause>());
 
 		game.coinsTaken = 5;
 		Play("click ButtonRestart");

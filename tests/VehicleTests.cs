@@ -42,9 +42,13 @@ public class VehicleTests : ComponentWorld
 		Assert.Equal(0f, Vector3.Angle(runner.transform.forward, runner.rigidbody.velocity), 0);
 		Assert.DoesNotContain("[warning]", output);
 
-		// Held right, the runner keeps 20 degrees right of the track.
+		// Held right, the runner keeps 20 degrees right of the track; while it turns, its velocity
+		// stays on its heading.
 		StandIn.PressKey(KeyCode.RightArrow);
-		StandIn.Run(3f);
+		StandIn.Run(0.2f);
+		Assert.True(Heading(runner) > 46f);
+		Assert.Equal(0f, Vector3.Angle(runner.transform.forward, runner.rigidbody.velocity), 2);
+		StandIn.Run(2.8f);
 		Assert.Equal(65f, Heading(runner), 0);
 		StandIn.ReleaseKey(KeyCode.RightArrow);
 		StandIn.PressKey(KeyCode.LeftArrow);
