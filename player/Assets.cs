@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using SelleNo.Actions;
 using UnityEngine;
 
 /// <summary>

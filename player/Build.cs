@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Reflection;
 using SelleNo;
+using SelleNo.Actions;
 using SelleNo.Core;
 using UnityEngine;
 using Object = UnityEngine.Object;
