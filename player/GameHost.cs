@@ -3,15 +3,16 @@ using UnityEngine;
 /// <summary>
 /// The engine host's part for a run of the game (the player and the tests use it): registers every
 /// scene the code loads and the assets it reads, validates the assets as the editor would, and
-/// loads SceneBoot, which starts the game.
+/// loads SceneBoot, which starts the game (or another scene first).
 /// </summary>
 public static class GameHost
 {
 	/// <summary>
-	/// A fresh engine with the game's scenes and assets, after the frame that loads SceneBoot.
-	/// The PlayerPrefs file (the save) is kept.
+	/// A fresh engine with the game's scenes and assets, after the frame that loads pFirstScene
+	/// (SceneBoot, or another scene played first as the editor would). The PlayerPrefs file (the
+	/// save) is kept.
 	/// </summary>
-	public static void Setup()
+	public static void Setup(string pFirstScene = BootScene.NAME)
 	{
 		StandIn.Reset();
 		CommandRunner.quit = false;
@@ -32,7 +33,7 @@ public static class GameHost
 		}
 		Assets.Validate();
 
-		Application.LoadLevel(BootScene.NAME);
+		Application.LoadLevel(pFirstScene);
 		StandIn.Frame();
 	}
 

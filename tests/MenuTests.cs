@@ -334,27 +334,17 @@ public class MenuTests : TestWorld
 	}
 
 	[Fact]
-	public void AutoloaderWithoutARunnerClearsTheSceneAndBootsIntoTheIntro()
+	public void SceneGuiPlayedOnItsOwnBootsIntoTheIntro()
 	{
-		// The scenes are registered, but no boot scene runs: a scene started on its own.
-		GameHost.Setup();
-		foreach (GameObject root in (GameObject[])Object.FindObjectsOfType(typeof(GameObject)))
-		{
-			Object.Destroy(root);
-		}
-		StandIn.Frame();
-		GameObject leftover = new GameObject("Leftover");
-
-		GameObject holder = new GameObject("Autoloader");
-		holder.SetActive(false);
-		holder.AddComponent<StateAutoloader>().autoState = StateAutoloader.ApplicationStateEnum.INTRO_STATE;
-		holder.SetActive(true);
+		// No boot scene runs: the editor plays SceneGUI, whose StateAutoloader starts the game.
+		GameHost.Setup(GuiScene.NAME);
 		Assert.IsType<StateIntro>(UDRunner.autostartState);
+		Assert.Null(GameObject.Find("StateAutoloader"));
 
 		StandIn.Frame();
-		Assert.True(leftover == null);
-		Assert.True(holder == null);
+		Assert.Equal(BootScene.NAME, StandIn.loadedScene);
 		Assert.True(Reaches<StateMenu>(5f));
+		Assert.Null(GameObject.Find("StateAutoloader"));
 	}
 	#endregion
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// SceneGUI: the ViewManager and every view below it, hidden, each with the elements its
 /// OnValidateView looks up (buttons are UDButtons on tk2dUIItems, texts tk2dTextMeshes, sprites
-/// tk2dSprites from the atlas).
+/// tk2dSprites from the atlas), and a free StateAutoloader.
 /// </summary>
 public static class GuiScene
 {
@@ -90,6 +90,11 @@ public static class GuiScene
 		Text("StarsTaken", winScreen, "0");
 		Text("TextFull", winScreen, "", "win_screen.full");
 		Text("TextTeaser", winScreen, "", "win_screen.teaser");
+
+		// Starts the game from SceneBoot when this scene is played on its own; its Awake runs last.
+		StateAutoloader autoloader = Build.Hidden<StateAutoloader>("StateAutoloader", null);
+		autoloader.autoState = StateAutoloader.ApplicationStateEnum.INTRO_STATE;
+		autoloader.gameObject.SetActive(true);
 	}
 
 	/// <summary>
