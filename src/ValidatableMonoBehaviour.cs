@@ -19,14 +19,6 @@ public abstract class ValidatableMonoBehaviour : MonoBehaviour, IValidatable
 	[NonSerialized] private bool _isValidated;
 
 	/// <summary>
-	/// True once Validate has run.
-	/// </summary>
-	public bool isValidated
-	{
-		get { return _isValidated; }
-	}
-
-	/// <summary>
 	/// The default handler: logs every problem as a warning naming its source; successes are
 	/// not logged.
 	/// </summary>
@@ -165,7 +157,7 @@ public abstract class ValidatableMonoBehaviour : MonoBehaviour, IValidatable
 			path = path.Substring(1);
 		}
 
-		if (path == ANYWHERE || path == "*")
+		if (path == ANYWHERE)
 		{
 			T own = ComponentOn<T>(transform);
 			if (own != null)

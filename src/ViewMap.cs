@@ -30,8 +30,8 @@ public class ViewMap : View
     }
 
     /// <summary>
-    /// Queues a 0.5 second delay, then a default 0.1 second delay before each button pops in. Calls
-    /// add to the existing chain, so calling twice queues the set twice.
+    /// Queues a 0.5 second delay, then a default delay before each button pops in. Calls add to the
+    /// existing chain, so calling twice queues the set twice.
     /// </summary>
     public void AnimateInAllButtons(Action pOnComplete = null)
     {

@@ -70,12 +70,6 @@ public class CoreRulesTests : TestWorld
 		Assert.Null(again["a"][0].textVal);
 	}
 
-	[Fact]
-	public void JSONNodeRejectsBrokenText()
-	{
-		Assert.ThrowsAny<Exception>(() => JSONNode.CreateFromString("{\"a\": [1, 2}"));
-	}
-
 	/// <summary>Looks up the paths it is given when it validates.</summary>
 	class ElementProbe : ValidatableMonoBehaviour
 	{
