@@ -64,6 +64,14 @@ public class AudioTests : ComponentWorld
 		StandIn.Run(0.6f);
 		Assert.False(blossom.isPlaying);
 
+		// Deactivating its object stops a source, and Play does nothing while the object is inactive.
+		blossom.Play();
+		blossom.gameObject.SetActive(false);
+		Assert.False(blossom.isPlaying);
+		blossom.Play();
+		blossom.gameObject.SetActive(true);
+		Assert.False(blossom.isPlaying);
+
 		music.Play("Polka");
 		Assert.Contains("[error] Trying to undeffined music", output);
 	}

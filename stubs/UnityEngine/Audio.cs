@@ -25,6 +25,7 @@ namespace UnityEngine
 	/// <summary>
 	/// Plays a clip silently: it counts as playing from Play until the clip's length (scaled by pitch) has passed on
 	/// Time.time, or until Stop when it loops. playOnAwake is stored only: nothing starts a source but Play.
+	/// Play does nothing on an object inactive in the hierarchy, and deactivating the object stops the source.
 	/// </summary>
 	public class AudioSource : Behaviour
 	{
@@ -60,10 +61,10 @@ namespace UnityEngine
 			return _pitch == 0f ? float.PositiveInfinity : pClip.length / Math.Abs(_pitch);
 		}
 
-		/// <summary>Starts the clip from its beginning (nothing happens without a clip).</summary>
+		/// <summary>Starts the clip from its beginning (nothing happens without a clip or on an inactive object).</summary>
 		public void Play()
 		{
-			if (_clip == null) return;
+			if (_clip == null || !_gameObject.activeInHierarchy) return;
 			_playing = true;
 			_paused = false;
 			_startTime = Time.time;

@@ -419,7 +419,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Brings the lifecycle of every behaviour on pRoot and below in line with the active states.
+		/// Brings the lifecycle of every behaviour on pRoot and below in line with the active states;
+		/// audio sources on inactive objects stop.
 		/// </summary>
 		internal static void RefreshActivation(GameObject pRoot)
 		{
@@ -438,6 +439,10 @@ namespace UnityEngine
 				if (behaviour != null && ReferenceEquals(behaviour._gameObject, pRoot))
 				{
 					behaviour.UpdateState();
+				}
+				else if (c is AudioSource && !pRoot.activeInHierarchy)
+				{
+					((AudioSource)c).Stop();
 				}
 			}
 			foreach (Transform child in pRoot.transform._children.ToArray())
