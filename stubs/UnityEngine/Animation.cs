@@ -38,7 +38,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// The playing state of one clip in an Animation. Its time runs on Time.time (times speed) while it is enabled;
+	/// The playing state of one clip in an Animation. Its time runs on Time.time while it is enabled;
 	/// a clip that does not loop stops and rewinds when its time passes its length.
 	/// </summary>
 	public class AnimationState
@@ -48,7 +48,6 @@ namespace UnityEngine
 		private bool _enabled;
 		private float _time;
 		private float _stamp;
-		private float _speed = 1f;
 		private float _weight;
 		private WrapMode _wrapMode = WrapMode.Default;
 
@@ -90,7 +89,7 @@ namespace UnityEngine
 			set { _time = value; _stamp = Time.time; }
 		}
 
-		private float RawTime() { return _enabled ? _time + (Time.time - _stamp) * _speed : _time; }
+		private float RawTime() { return _enabled ? _time + (Time.time - _stamp) : _time; }
 		private void Freeze()
 		{
 			_time = RawTime();
@@ -104,7 +103,7 @@ namespace UnityEngine
 			WrapMode mode = wrapMode;
 			if (mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever) return;
 			float t = RawTime();
-			if ((_speed >= 0f && t >= length) || (_speed < 0f && t <= 0f))
+			if (t >= length)
 			{
 				_enabled = false;
 				_time = 0f;
@@ -292,30 +291,29 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A particle system without particles to draw: it is playing from Play until Stop, or until duration has
+	/// A particle system without particles to draw: it is playing from Play until Stop, or until five seconds have
 	/// passed (Time.time) when it does not loop. Play and Stop also reach the particle systems below it.
 	/// </summary>
 	public class ParticleSystem : Component
 	{
+		const float DURATION = 5f;
+
 		private bool _loop = true;
-		private float _duration = 5f;
 		private bool _playing;
-		private bool _paused;
 		private float _startTime;
 
 		public bool loop { get { return _loop; } set { _loop = value; } }
 
 		public bool isPlaying
 		{
-			get { return _playing && !_paused && (_loop || Time.time - _startTime < _duration); }
+			get { return _playing && (_loop || Time.time - _startTime < DURATION); }
 		}
 
 		public void Play(bool pWithChildren = true)
 		{
 			foreach (ParticleSystem system in Systems(pWithChildren))
 			{
-				if (system._paused) system._paused = false;
-				else if (!system.isPlaying) system._startTime = Time.time;
+				if (!system.isPlaying) system._startTime = Time.time;
 				system._playing = true;
 			}
 		}
@@ -324,7 +322,6 @@ namespace UnityEngine
 			foreach (ParticleSystem system in Systems(pWithChildren))
 			{
 				system._playing = false;
-				system._paused = false;
 			}
 		}
 

@@ -23,7 +23,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Plays a clip silently: it counts as playing from Play until the clip's length (scaled by pitch) has passed on
+	/// Plays a clip silently: it counts as playing from Play until the clip's length has passed on
 	/// Time.time, or until Stop when it loops. playOnAwake is stored only: nothing starts a source but Play.
 	/// Play does nothing on an object inactive in the hierarchy, and deactivating the object stops the source.
 	/// </summary>
@@ -31,13 +31,10 @@ namespace UnityEngine
 	{
 		private AudioClip _clip;
 		private float _volume = 1f;
-		private float _pitch = 1f;
 		private bool _loop;
 		private bool _playOnAwake = true;
 		private bool _playing;
-		private bool _paused;
 		private float _startTime;
-		private float _oneShotsEnd = float.NegativeInfinity;
 
 		public AudioClip clip { get { return _clip; } set { _clip = value; } }
 		/// <summary>Clamped to [0, 1].</summary>
@@ -49,16 +46,10 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (Time.time < _oneShotsEnd) return true;
-				if (!_playing || _paused || _clip == null) return false;
+				if (!_playing || _clip == null) return false;
 				if (_loop) return true;
-				return Time.time - _startTime < Duration(_clip);
+				return Time.time - _startTime < _clip.length;
 			}
-		}
-
-		private float Duration(AudioClip pClip)
-		{
-			return _pitch == 0f ? float.PositiveInfinity : pClip.length / Math.Abs(_pitch);
 		}
 
 		/// <summary>Starts the clip from its beginning (nothing happens without a clip or on an inactive object).</summary>
@@ -66,14 +57,11 @@ namespace UnityEngine
 		{
 			if (_clip == null || !_gameObject.activeInHierarchy) return;
 			_playing = true;
-			_paused = false;
 			_startTime = Time.time;
 		}
 		public void Stop()
 		{
 			_playing = false;
-			_paused = false;
-			_oneShotsEnd = float.NegativeInfinity;
 		}
 	}
 

@@ -94,27 +94,4 @@ namespace UnityEngine
 
 		public Vector3 point { get { return _point; } }
 	}
-
-	/// <summary>An axis-aligned box (center and extents).</summary>
-	[Serializable]
-	public struct Bounds
-	{
-		private Vector3 _center;
-		private Vector3 _extents;
-
-		public Bounds(Vector3 pCenter, Vector3 pSize)
-		{
-			_center = pCenter;
-			_extents = pSize * 0.5f;
-		}
-
-		public Vector3 min { get { return _center - _extents; } set { SetMinMax(value, max); } }
-		public Vector3 max { get { return _center + _extents; } set { SetMinMax(min, value); } }
-
-		public void SetMinMax(Vector3 pMin, Vector3 pMax)
-		{
-			_extents = (pMax - pMin) * 0.5f;
-			_center = pMin + _extents;
-		}
-	}
 }

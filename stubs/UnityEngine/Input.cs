@@ -5,20 +5,16 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	/// <summary>
-	/// Keys the game reads (those src uses, plus arrows, letters, digits, Escape, Space, Return).
+	/// The keys the game reads; None is the default value.
 	/// </summary>
 	public enum KeyCode
 	{
 		None = 0,
-		Return = 13,
 		Escape = 27,
-		Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		Alpha1 = 49,
+		Alpha2 = 50,
 		KeypadMinus = 269,
 		KeypadPlus = 270,
-		UpArrow = 273,
-		DownArrow = 274,
 		RightArrow = 275,
 		LeftArrow = 276,
 	}

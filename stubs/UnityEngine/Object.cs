@@ -198,7 +198,7 @@ namespace UnityEngine
 		{
 			if (pOriginal == null)
 			{
-				throw new ArgumentException("The Object you want to instantiate is null.");
+				throw new ArgumentException("Instantiate was given null instead of an object to copy");
 			}
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var component = pOriginal as Component;

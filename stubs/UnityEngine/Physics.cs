@@ -311,18 +311,19 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>A physics body: velocities integrate into its transform each fixed step; forces follow ForceMode.</summary>
+	/// <summary>
+	/// A physics body of mass 1 with its center of mass at its pivot: velocities integrate into its transform each
+	/// fixed step; forces follow ForceMode.
+	/// </summary>
 	public class Rigidbody : Component
 	{
+		const float ANGULAR_DRAG = 0.05f;
+		const float MAX_ANGULAR_VELOCITY = 7f;
+
 		private Vector3 _velocity;
 		private Vector3 _angularVelocity;
-		private float _mass = 1f;
-		private float _drag = 0f;
-		private float _angularDrag = 0.05f;
-		private float _maxAngularVelocity = 7f;
 		private bool _isKinematic;
 		private bool _useGravity = true;
-		private Vector3 _centerOfMass = Vector3.zero;
 		private Vector3 _inertiaTensor;
 		private bool _inertiaTensorSet;
 		// Pending until the next step, per ForceMode.
@@ -339,7 +340,7 @@ namespace UnityEngine
 		public bool isKinematic { get { return _isKinematic; } set { _isKinematic = value; } }
 		/// <summary>Stored only: there is no gravity.</summary>
 		public bool useGravity { get { return _useGravity; } set { _useGravity = value; } }
-		public Vector3 worldCenterOfMass { get { return transform.TransformPoint(_centerOfMass); } }
+		public Vector3 worldCenterOfMass { get { return transform.position; } }
 		/// <summary>Diagonal inertia in local axes; by default a solid box of the object's BoxCollider (else a 1 m ball).</summary>
 		public Vector3 inertiaTensor
 		{
@@ -347,10 +348,10 @@ namespace UnityEngine
 			{
 				if (_inertiaTensorSet) return _inertiaTensor;
 				BoxCollider box = GetComponent<BoxCollider>();
-				if (box == null) return Vector3.one * (0.1f * _mass);
+				if (box == null) return Vector3.one * 0.1f;
 				Vector3 s = Vector3.Scale(box.size, transform.lossyScale);
 				float x2 = s.x * s.x, y2 = s.y * s.y, z2 = s.z * s.z;
-				return new Vector3(y2 + z2, x2 + z2, x2 + y2) * (_mass / 12f);
+				return new Vector3(y2 + z2, x2 + z2, x2 + y2) * (1f / 12f);
 			}
 			set
 			{
@@ -449,7 +450,7 @@ namespace UnityEngine
 		/// <summary>Bodies never sleep here.</summary>
 		public void WakeUp() { }
 
-		/// <summary>One fixed step: pending moves, pending forces, drag, then velocity into the transform.</summary>
+		/// <summary>One fixed step: pending moves, pending forces, angular drag, then velocity into the transform.</summary>
 		internal void Step(float pDeltaTime)
 		{
 			if (_hasMovePosition) transform.position = _movePosition;
@@ -457,8 +458,8 @@ namespace UnityEngine
 
 			if (!_isKinematic)
 			{
-				// Mass and inertia as they are now, at the step.
-				_velocity += (_pendingForce / _mass + _pendingAcceleration) * pDeltaTime + _pendingImpulse / _mass + _pendingVelocityChange;
+				// Inertia as it is now, at the step.
+				_velocity += (_pendingForce + _pendingAcceleration) * pDeltaTime + _pendingImpulse + _pendingVelocityChange;
 				_angularVelocity += (ThroughInertia(_pendingTorque) + _pendingAngularAcceleration) * pDeltaTime
 					+ ThroughInertia(_pendingAngularImpulse) + _pendingAngularVelocityChange;
 			}
@@ -466,9 +467,8 @@ namespace UnityEngine
 			_pendingTorque = _pendingAngularAcceleration = _pendingAngularImpulse = _pendingAngularVelocityChange = Vector3.zero;
 			if (_isKinematic) return;
 
-			_velocity *= Math.Max(0f, 1f - _drag * pDeltaTime);
-			_angularVelocity *= Math.Max(0f, 1f - _angularDrag * pDeltaTime);
-			if (_angularVelocity.magnitude > _maxAngularVelocity) _angularVelocity = _angularVelocity.normalized * _maxAngularVelocity;
+			_angularVelocity *= Math.Max(0f, 1f - ANGULAR_DRAG * pDeltaTime);
+			if (_angularVelocity.magnitude > MAX_ANGULAR_VELOCITY) _angularVelocity = _angularVelocity.normalized * MAX_ANGULAR_VELOCITY;
 
 			if (_velocity.sqrMagnitude == 0f && _angularVelocity.sqrMagnitude == 0f) return;
 			Vector3 center = worldCenterOfMass + _velocity * pDeltaTime;
@@ -476,7 +476,7 @@ namespace UnityEngine
 			float speed = _angularVelocity.magnitude;
 			if (speed > 0f) turned = Quaternion.AngleAxis(speed * pDeltaTime * Mathf.Rad2Deg, _angularVelocity / speed) * turned;
 			transform.rotation = turned;
-			transform.position = center - turned * Vector3.Scale(transform.lossyScale, _centerOfMass);
+			transform.position = center;
 		}
 	}
 
@@ -503,9 +503,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-
-		/// <summary>World-space axis-aligned bounds.</summary>
-		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
 	/// <summary>A box collider: center and size in the object's local space (scaled by lossyScale).</summary>
@@ -516,19 +513,6 @@ namespace UnityEngine
 
 		public Vector3 center { get { return _center; } set { _center = value; } }
 		public Vector3 size { get { return _size; } set { _size = value; } }
-
-		public override Bounds bounds
-		{
-			get
-			{
-				Obb box = GetObb();
-				Vector3 extents = new Vector3(
-					Math.Abs(box.axisX.x) * box.half.x + Math.Abs(box.axisY.x) * box.half.y + Math.Abs(box.axisZ.x) * box.half.z,
-					Math.Abs(box.axisX.y) * box.half.x + Math.Abs(box.axisY.y) * box.half.y + Math.Abs(box.axisZ.y) * box.half.z,
-					Math.Abs(box.axisX.z) * box.half.x + Math.Abs(box.axisY.z) * box.half.y + Math.Abs(box.axisZ.z) * box.half.z);
-				return new Bounds(box.center, extents * 2f);
-			}
-		}
 
 		internal Obb GetObb()
 		{

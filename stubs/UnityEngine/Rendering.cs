@@ -266,24 +266,7 @@ namespace UnityEngine
 		public Vector3[] normals { get { return (Vector3[])_normals.Clone(); } set { _normals = Copy(value); } }
 		public Vector2[] uv { get { return (Vector2[])_uv.Clone(); } set { _uv = Copy(value); } }
 		public Color[] colors { get { return (Color[])_colors.Clone(); } set { _colors = Copy(value); } }
-		public int[] triangles
-		{
-			get { return (int[])_triangles.Clone(); }
-			set
-			{
-				int[] indices = Copy(value);
-				foreach (int index in indices)
-				{
-					if (index < 0 || index >= _vertices.Length)
-					{
-						// Unity refuses such triangles with an error and keeps the old ones.
-						Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices.");
-						return;
-					}
-				}
-				_triangles = indices;
-			}
-		}
+		public int[] triangles { get { return (int[])_triangles.Clone(); } set { _triangles = Copy(value); } }
 		public int vertexCount { get { return _vertices.Length; } }
 		/// <summary>Whether MarkDynamic was called.</summary>
 		public bool isDynamic { get { return _dynamic; } }

@@ -6,7 +6,7 @@ namespace UnityEngine
 	/// <summary>An error raised by the engine.</summary>
 	public class UnityException : Exception
 	{
-		public UnityException() : base("A Unity Runtime error occurred!") { }
+		public UnityException() : base("The engine ran into an error") { }
 		public UnityException(string pMessage) : base(pMessage) { }
 	}
 }
