@@ -198,7 +198,7 @@ namespace UnityEngine
 			AnimationState target = this[pAnimation];
 			if (target == null)
 			{
-				Debug.LogWarning("The animation state " + pAnimation + " could not be played because it couldn't be found!");
+				Debug.LogWarning("No animation named " + pAnimation + " to play");
 				return false;
 			}
 			foreach (AnimationState state in States().Values)

@@ -108,7 +108,7 @@ namespace UnityEngine
 			var coroutine = new Coroutine(this, pRoutine);
 			if (_destroyed || _asset || !_gameObject.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because " + name + " is not active");
+				Debug.LogError("No coroutine runs on " + name + " while its object is inactive");
 				coroutine._done = true;
 				return coroutine;
 			}

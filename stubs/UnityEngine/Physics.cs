@@ -324,8 +324,6 @@ namespace UnityEngine
 		private Vector3 _angularVelocity;
 		private bool _isKinematic;
 		private bool _useGravity = true;
-		private Vector3 _inertiaTensor;
-		private bool _inertiaTensorSet;
 		// Pending until the next step, per ForceMode.
 		private Vector3 _pendingForce, _pendingAcceleration, _pendingImpulse, _pendingVelocityChange;
 		private Vector3 _pendingTorque, _pendingAngularAcceleration, _pendingAngularImpulse, _pendingAngularVelocityChange;
@@ -341,22 +339,16 @@ namespace UnityEngine
 		/// <summary>Stored only: there is no gravity.</summary>
 		public bool useGravity { get { return _useGravity; } set { _useGravity = value; } }
 		public Vector3 worldCenterOfMass { get { return transform.position; } }
-		/// <summary>Diagonal inertia in local axes; by default a solid box of the object's BoxCollider (else a 1 m ball).</summary>
-		public Vector3 inertiaTensor
+		/// <summary>Diagonal inertia in local axes: a solid box of the object's BoxCollider (else a 1 m ball).</summary>
+		Vector3 inertiaTensor
 		{
 			get
 			{
-				if (_inertiaTensorSet) return _inertiaTensor;
 				BoxCollider box = GetComponent<BoxCollider>();
 				if (box == null) return Vector3.one * 0.1f;
 				Vector3 s = Vector3.Scale(box.size, transform.lossyScale);
 				float x2 = s.x * s.x, y2 = s.y * s.y, z2 = s.z * s.z;
 				return new Vector3(y2 + z2, x2 + z2, x2 + y2) * (1f / 12f);
-			}
-			set
-			{
-				_inertiaTensor = value;
-				_inertiaTensorSet = true;
 			}
 		}
 

@@ -488,7 +488,7 @@ namespace UnityEngine
 			}
 			if (pObject._asset)
 			{
-				Debug.LogError("Destroying assets is not permitted: " + pObject.name);
+				Debug.LogError("An asset can not be destroyed, only scene objects: " + pObject.name);
 				return;
 			}
 			var go = pObject as GameObject;
