@@ -338,7 +338,6 @@ namespace UnityEngine
 		public bool isKinematic { get { return _isKinematic; } set { _isKinematic = value; } }
 		/// <summary>Stored only: there is no gravity.</summary>
 		public bool useGravity { get { return _useGravity; } set { _useGravity = value; } }
-		public Vector3 worldCenterOfMass { get { return transform.position; } }
 		/// <summary>Diagonal inertia in local axes: a solid box of the object's BoxCollider (else a 1 m ball).</summary>
 		Vector3 inertiaTensor
 		{
@@ -389,7 +388,7 @@ namespace UnityEngine
 		{
 			if (_isKinematic) return;
 			AddForce(pForce, pMode);
-			AddTorque(Vector3.Cross(pPosition - worldCenterOfMass, pForce), pMode);
+			AddTorque(Vector3.Cross(pPosition - transform.position, pForce), pMode);
 		}
 
 		/// <summary>
@@ -399,7 +398,7 @@ namespace UnityEngine
 		public void AddExplosionForce(float pExplosionForce, Vector3 pExplosionPosition, float pExplosionRadius, float pUpwardsModifier = 0f, ForceMode pMode = ForceMode.Force)
 		{
 			if (_isKinematic) return;
-			Vector3 center = worldCenterOfMass;
+			Vector3 center = transform.position;
 			Vector3 nearest = center;
 			BoxCollider box = GetComponent<BoxCollider>();
 			if (box != null && box.enabled) nearest = box.GetObb().ClosestPoint(pExplosionPosition);
@@ -429,7 +428,7 @@ namespace UnityEngine
 		/// <summary>Velocity of a world point moving with the body.</summary>
 		public Vector3 GetPointVelocity(Vector3 pWorldPoint)
 		{
-			return _velocity + Vector3.Cross(_angularVelocity, pWorldPoint - worldCenterOfMass);
+			return _velocity + Vector3.Cross(_angularVelocity, pWorldPoint - transform.position);
 		}
 
 		/// <summary>Moves the body to pPosition at the next physics step.</summary>
@@ -463,7 +462,7 @@ namespace UnityEngine
 			if (_angularVelocity.magnitude > MAX_ANGULAR_VELOCITY) _angularVelocity = _angularVelocity.normalized * MAX_ANGULAR_VELOCITY;
 
 			if (_velocity.sqrMagnitude == 0f && _angularVelocity.sqrMagnitude == 0f) return;
-			Vector3 center = worldCenterOfMass + _velocity * pDeltaTime;
+			Vector3 center = transform.position + _velocity * pDeltaTime;
 			Quaternion turned = transform.rotation;
 			float speed = _angularVelocity.magnitude;
 			if (speed > 0f) turned = Quaternion.AngleAxis(speed * pDeltaTime * Mathf.Rad2Deg, _angularVelocity / speed) * turned;
