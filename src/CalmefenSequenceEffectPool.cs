@@ -18,13 +18,14 @@ public class CalmefenSequenceEffectPool : PoolAttribute<CalmefenSequencePlayer>
     }
 
     /// <summary>
-    /// The default Quaternion is all zeros rather than identity.
+    /// The default Quaternion is all zeros rather than identity, so an orientation left at it places
+    /// the effect unrotated.
     /// </summary>
     public CalmefenSequencePlayer PlayEffectAt(Vector3 pPosition, Quaternion pOrientation = default(Quaternion))
     {
         var player = Fetch();
         player.transform.position = pPosition;
-        player.transform.rotation = pOrientation;
+        player.transform.rotation = pOrientation.Equals(default(Quaternion)) ? Quaternion.identity : pOrientation;
         // Stopping first clears any state left over from the last use before it plays again.
         player.Stop();
         player.Play(() =>

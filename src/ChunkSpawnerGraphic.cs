@@ -32,8 +32,8 @@ public class ChunkSpawnerGraphic : ChunkSpawner {
                 }
             }
 
-            // If the deck ran dry on the first spawn, lastInHand can still be null here.
-            if (!ShouldSpawnNew(deck.lastInHand.endAnchor.position, plane, pFarDistance)) {
+            // If the deck ran dry on the first spawn, lastInHand is still null and nothing more can come.
+            if (deck.lastInHand == null || !ShouldSpawnNew(deck.lastInHand.endAnchor.position, plane, pFarDistance)) {
                 break;
             }
         }

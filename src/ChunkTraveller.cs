@@ -222,8 +222,8 @@ public class ChunkTraveller : MonoBehaviour {
                 Debug.DrawRay(hitPath, reflected * 100, Color.cyan);
 
                 followTarget.MovePosition(hitPath + reflected);
-                // Speed after the bounce becomes distance per frame, not per second.
-                followTarget.velocity = reflected * distanceTraveled;
+                // The speed is kept; only the direction is reflected.
+                followTarget.velocity = reflected * velocity.magnitude;
             } else {
                 Vector3 reflected = Vector3.Reflect(normalizedVelocity, plane.normal);
                 Vector3 hitPath = ray.origin + (normalizedVelocity * hit);

@@ -183,6 +183,9 @@ public class GeneralHelperTests : ComponentWorld
 		Assert.False(group.isLoaded);
 		loaded[1] = true;
 		Assert.True(group.isLoaded);
-		Assert.True(new DependencyGroup(null).isLoaded);
+		// A group without a list is loaded, and loading it does nothing.
+		var empty = new DependencyGroup(null);
+		empty.Load();
+		Assert.True(empty.isLoaded);
 	}
 }

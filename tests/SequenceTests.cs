@@ -155,6 +155,8 @@ public class SequenceTests : ComponentWorld
 		Assert.Equal(10f, effect.GetComponent<ValueAction>().value, 3);
 		Assert.False(effect.gameObject.activeSelf);
 		Assert.Equal(0, pool.inUse);
+		// Without an orientation, the effect is unrotated.
 		Assert.Same(effect, pool.PlayEffectAt(Vector3.zero));
+		Assert.True(effect.transform.rotation == Quaternion.identity);
 	}
 }

@@ -53,9 +53,12 @@ namespace Hello.Dependency
 
 			LoadFunc = () =>
 			{
-				foreach (var item in data)
+				if (data != null)
 				{
-					item.Load();
+					foreach (var item in data)
+					{
+						item.Load();
+					}
 				}
 			};
 		}
