@@ -143,12 +143,12 @@ public class EvilTruck : ValidatableMonoBehaviour
 		{
 			// Finished
 			StopFade();
-			// Die runs before the volume is zeroed, but StopSound inside it has already returned
-			// the sound source to the pool.
-			Die();
-
+			// The volume is zeroed before Die, whose StopSound gives the pooled source its base
+			// volume back.
 			engineSoundSource.volume = 0F;
 			scanner.fade = 0F;
+
+			Die();
 		}
 		else
 		{
@@ -233,9 +233,9 @@ public class EvilTruck : ValidatableMonoBehaviour
 		if (player == null && traffic == null)
 			return;
 			
-		// Hits taken during a fade still play the crash sound but deal no damage. The
-		// invulnerability timer is set, but nothing here checks it.
-		if (!fading)
+		// Hits taken during a fade or within INVURNABLE_TIME of the last hit still play the crash
+		// sound but deal no damage.
+		if (!fading && invurnableTimer <= 0F)
 		{
 			// Take damage
 			damageEffect.PlayEffectAt(transform.position + Vector3.up, default(Quaternion));

@@ -125,6 +125,11 @@ public class MusicHandler : ValidatableMonoBehaviour
 			return;
 		}
 
+		// A track still fading in is stopped before another takes its place.
+		if(fading && crossfadeMusic != null) {
+			crossfadeMusic.Stop();
+		}
+
 		crossfadeBaseVolume = baseVolume;
 		crossfadeMusic = newSource;
 		crossfadeStartTime = Time.realtimeSinceStartup;

@@ -101,7 +101,11 @@ public class PlayerTrucker : PlayerBehaviour
 	public override void Boost(float pBoostDuration)
 	{
 		soundBoostStartPool.PlayEffectAt(transform.position, new Quaternion());
-		// The loop player is kept so EndBoost can finish it.
+		// The loop player is kept so EndBoost can finish it; one left from an earlier boost is
+		// finished first.
+		if (boostLoopPlayer != null) {
+			boostLoopPlayer.Finish();
+		}
 		boostLoopPlayer = soundBoostLoopPool.PlayEffectAt(transform.position, new Quaternion());
 		MakeInvulnerable(pBoostDuration);
 		isBoosting = true;

@@ -64,6 +64,14 @@ public class AudioTests : ComponentWorld
 		StandIn.Run(0.6f);
 		Assert.False(blossom.isPlaying);
 
+		// A theme asked for while another still fades in takes its place; the first one stops.
+		music.Play("TreesLakesTheme");
+		StandIn.Run(0.5f);
+		music.Play("HillsideTempleTheme");
+		Assert.False(Track(music, "LakeMusic").isPlaying);
+		StandIn.Run(1.1f);
+		Assert.Equal(0.5f, Track(music, "HillsideMusic").volume, 3);
+
 		// Deactivating its object stops a source, and Play does nothing while the object is inactive.
 		blossom.Play();
 		blossom.gameObject.SetActive(false);

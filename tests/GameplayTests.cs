@@ -179,6 +179,11 @@ public class GameplayTests : GameWorld
 		Assert.DoesNotContain(ahead, p => p.name == "Coin");
 		Assert.Contains(ahead, p => p is RockEntity);
 		Assert.NotEmpty(Cars());
+
+		// A spawner whose deck is empty reports it and stops.
+		ChunkSpawnerGraphic dry = Kit.Add<ChunkSpawnerGraphic>(Kit.Make("DrySpawner"));
+		dry.CreateNewChunks(new Plane(Vector3.forward, Vector3.zero), 100f);
+		Assert.Contains("No chunks in deck", output);
 	}
 
 	[Fact]
@@ -198,6 +203,8 @@ public class GameplayTests : GameWorld
 
 		Play("holdkey RightArrow 3");
 		Assert.InRange(player.transform.position.x, 10f, 13.5f);
+		// The edge turns it without slowing it down.
+		Assert.True(player.rigidbody.velocity.magnitude > 40f);
 		// From the edge it steers back toward the centre.
 		Play("holdkey LeftArrow 1", "wait 0.5");
 		Assert.True(player.transform.position.x < 11f);
@@ -317,6 +324,8 @@ public class GameplayTests : GameWorld
 		EvilTruck truck = trucks[0];
 		Touch(truck);
 		Assert.Equal(1, truck.hp);
+		// The next hit counts once its second of invulnerability is over.
+		StandIn.Run(1f);
 		truck.transform.position = Cars()[0].transform.position;
 		StandIn.Run(0.05f);
 		Assert.Equal(0, truck.hp);
@@ -329,6 +338,10 @@ public class GameplayTests : GameWorld
 		}
 		Assert.Equal(2, truck.hp);
 		Assert.True(truck.transform.position.z < player.transform.position.z - 20f);
+		// Its engine, taken from the pool again, is at full volume, not silenced by the fade before.
+		AudioSource[] engines = ((AudioSource[])Object.FindObjectsOfType(typeof(AudioSource))).Where(p => p.name.StartsWith("SoundTruckEngine") && p.gameObject.activeInHierarchy).ToArray();
+		Assert.Equal(2, engines.Length);
+		Assert.All(engines, p => Assert.True(p.volume > 0.5f));
 	}
 
 	[Fact]
