@@ -71,12 +71,16 @@ public class ArcadeCarPhysics : MonoBehaviour
 	
 	void SetupWheels()
 	{
+		// The rebuilt wheels keep the suspension PIDs tuned in the inspector.
+		Wheel[] previous = wheels;
 		wheels = new Wheel[]{
 			new Wheel{ transform = transform.Find("Wheels/FL"), basePosition = flWheelPosition, maxPosition = flWheelPosition - Vector3.up*optimalGroundClearance },
 			new Wheel{ transform = transform.Find("Wheels/FR"), basePosition = frWheelPosition, maxPosition = frWheelPosition - Vector3.up*optimalGroundClearance },
 			new Wheel{ transform = transform.Find("Wheels/BL"), basePosition = blWheelPosition, maxPosition = blWheelPosition - Vector3.up*optimalGroundClearance },
 			new Wheel{ transform = transform.Find("Wheels/BR"), basePosition = brWheelPosition, maxPosition = brWheelPosition - Vector3.up*optimalGroundClearance },
 		};
+		for(int i = 0; previous != null && i < previous.Length && i < wheels.Length; i++)
+			wheels[i].suspensionPID = previous[i].suspensionPID;
 	}
 	
 	private void UpdateWheel(Wheel pWheel)

@@ -90,9 +90,8 @@ public class EvilTruckScanner : ValidatableMonoBehaviour
 	private PlayerTrucker GetPlayer(Transform check)
 	{
 		PlayerTrucker pt = null;
-		// Walks up the hierarchy to find the player. A transform without a parent is never
-		// checked, so the root object itself is never matched.
-		while (pt == null && check.parent != null)
+		// Walks up the hierarchy to find the player, the root object included.
+		while (pt == null && check != null)
 		{
 			pt = check.GetComponent<PlayerTrucker>();
 			
@@ -213,9 +212,9 @@ public class EvilTruckScanner : ValidatableMonoBehaviour
 			lookAtOffset = Vector3.Lerp(lookAtOffset, transform.forward, Time.deltaTime);
 		}
 		
-		// The y value is taken from the art root's position, so LookAt turns the art only around
+		// The offset is levelled to the art root's height, so LookAt turns the art only around
 		// its vertical axis.
-		lookAtOffset.y = artRoot.position.y;
+		lookAtOffset.y = artRoot.position.y - transform.position.y;
 		artRoot.LookAt(transform.position + lookAtOffset);
 	}
 	

@@ -417,7 +417,7 @@ public class GameRoot : ValidatableMonoBehaviour {
 	
 	void ResetSize() {
 		currentPlayer.visual.playerAnimator.SetTrigger("ScaleNormal");
-		soundSizeNormal.PlayEffectAt(transform.position, default(Quaternion));
+		soundSizeNormal.PlayEffectAt(currentPlayer.transform.position, default(Quaternion));
 		playerSizeMod = playerSizeBase;
 		sizeTimer.Clear();
 	}

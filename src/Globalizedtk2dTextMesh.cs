@@ -10,10 +10,10 @@ public class Globalizedtk2dTextMesh : ValidatableMonoBehaviour
 	protected override void OnValidateComponent (ValidationResultHandler pResultHandler)
 	{
 		tk2dTextMesh textMesh = GetComponent<tk2dTextMesh>();
-		// The string table is looked up by attribute name, and a missing table is reported for
-		// every language check below.
+		// The string table is looked up by attribute name; without it there is nothing to check.
 		GlobalizationStringDatabase database = AttributeDatabase.instance.GetAttribute<GlobalizationStringDatabase>("GlobalizationStringDatabase");
-		ValidateNotNull(database, typeof(GlobalizationStringDatabase), "*");
+		if (!ValidateNotNull(database, typeof(GlobalizationStringDatabase), "*"))
+			return;
 		
 		// Each used language must have the key; only the selected language's string is written
 		// into the mesh, so validation also refreshes the label.

@@ -35,6 +35,7 @@ public class StateGameWin : UDBaseState {
 		return new IDependency[] {
 			new GamePoolsDependency(),
 			new GUIDependency(session),
+			new GameRootDependency(session),
 		};
 	}
 }

@@ -82,7 +82,9 @@ public class UDDragItem : MonoBehaviour
 	{
 		transform.position = CalculateNewPos();
 		ValidatePosition();
-		ContractRubberBand();
+		// A held panel stays stretched; it contracts only after release.
+		if (!isBtnActive)
+			ContractRubberBand();
 	}
 	
 	Vector3 CalculateNewPos()

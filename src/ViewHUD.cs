@@ -87,6 +87,14 @@ public class ViewHUD : View
     /// </summary>
     public void UpdateCoinCount(int taken, int max)
     {
+        // The max digits are written on every call, so a new max shows even when the count stays.
+        int hM = Mathf.FloorToInt((max/100))%10;
+        int tM = Mathf.FloorToInt((max/10))%10;
+        int oM = max%10;
+        labelCoinCount3.text = hM.ToString();
+        labelCoinCount4.text = tM.ToString();
+        labelCoinCount5.text = oM.ToString();
+
         if(taken != lastCoinCount)
         {
             // Integer division already truncates, so FloorToInt changes nothing here; 347 gives
@@ -94,9 +102,6 @@ public class ViewHUD : View
             int h = Mathf.FloorToInt((taken/100))%10;
             int t = Mathf.FloorToInt((taken/10))%10;
             int o = taken%10;
-            int hM = Mathf.FloorToInt((max/100))%10;
-            int tM = Mathf.FloorToInt((max/10))%10;
-            int oM = max%10;
 
             // The a, b and c labels each receive the same taken digits and must be kept in step.
             labelCoinCount0a.text = h.ToString();
@@ -110,10 +115,6 @@ public class ViewHUD : View
             labelCoinCount0c.text = h.ToString();
             labelCoinCount1c.text = t.ToString();
             labelCoinCount2c.text = o.ToString();
-
-            labelCoinCount3.text = hM.ToString();
-            labelCoinCount4.text = tM.ToString();
-            labelCoinCount5.text = oM.ToString();
             // Replays the counter animation only when the count changes, because the early check
             // skips repeated values.
             PlayCoinCountSequence();
