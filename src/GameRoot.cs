@@ -374,14 +374,14 @@ public class GameRoot : ValidatableMonoBehaviour {
 		}
 	}
 	
-	protected void TruckCollisionHandler(PlayerCollisionHandler arg1, NPCCollisionHandler arg2, Collision pCol) {
+	protected void TruckCollisionHandler(PlayerCollisionHandler pPlayerTruck, NPCCollisionHandler pTruckHandler, Collision pCol) {
 		// Each traffic car can damage the player only once, because damagedPlayer is set
 		// immediately after this check.
-		if (arg2.damagedPlayer || session.result != GameSession.GameResult.IN_PROGRESS) {
+		if (pTruckHandler.damagedPlayer || session.result != GameSession.GameResult.IN_PROGRESS) {
 			return;
 		}
 		
-		arg2.damagedPlayer = true;
+		pTruckHandler.damagedPlayer = true;
 
 		if (currentPlayer != null && !currentPlayer.isInvulnerable) {
 			session.mission.noCargoDamage = false;
@@ -389,8 +389,8 @@ public class GameRoot : ValidatableMonoBehaviour {
 			hud.sequenceDamageShake.Play();
 		}
 
-		arg2.GetComponent<BoxCar>().paused = true;
-		arg2.GetComponent<BoxCar>().enabled = false;
+		pTruckHandler.GetComponent<BoxCar>().paused = true;
+		pTruckHandler.GetComponent<BoxCar>().enabled = false;
 		
 		Vector3 accContacts = Vector3.zero;
 		foreach (ContactPoint cp in pCol.contacts) {
@@ -408,11 +408,11 @@ public class GameRoot : ValidatableMonoBehaviour {
 		// unit/s hit gives 1.
 		float ratio = Mathf.Min(relVel, 10);
 		ratio = Mathf.Max(ratio, 1f);
-		arg2.rigidbody.AddExplosionForce(ratio, explosionPos, 10, 0f, ForceMode.Impulse);
+		pTruckHandler.rigidbody.AddExplosionForce(ratio, explosionPos, 10, 0f, ForceMode.Impulse);
 		
-		obstacleEffectPool.PlayEffectAt(arg2.transform.position, default(Quaternion));
-		soundCrashTrafficPool.PlayEffectAt(arg2.transform.position, default(Quaternion));
-		arg2.StartFade();
+		obstacleEffectPool.PlayEffectAt(pTruckHandler.transform.position, default(Quaternion));
+		soundCrashTrafficPool.PlayEffectAt(pTruckHandler.transform.position, default(Quaternion));
+		pTruckHandler.StartFade();
 	}
 	
 	void ResetSize() {

@@ -432,14 +432,14 @@ public class Observer : MonoBehaviour {
 		}
 
 		public Vector3 GetCurrentCenter() {
-			float c = Mathf.Min(minLeft, maxLeft);
-			float d = Mathf.Max(minRight, maxRight);
-			float e = Mathf.Min(minUp, maxUp);
-			float f = Mathf.Max(minDown, maxDown);
+			float clampedLeft = Mathf.Min(minLeft, maxLeft);
+			float clampedRight = Mathf.Max(minRight, maxRight);
+			float clampedUp = Mathf.Min(minUp, maxUp);
+			float clampedDown = Mathf.Max(minDown, maxDown);
 
 			// Centre lies halfway between the clamped side constants, at the middle of the sampled
 			// depth range.
-			return new Vector3(Mathf.Lerp(c, d, 0.5f), Mathf.Lerp(e, f, 0.5f), Mathf.Lerp(minDepth, maxDepth, 0.5f));
+			return new Vector3(Mathf.Lerp(clampedLeft, clampedRight, 0.5f), Mathf.Lerp(clampedUp, clampedDown, 0.5f), Mathf.Lerp(minDepth, maxDepth, 0.5f));
 		}
 
 		public Vector3 GetTargetPosition(Transform transform) {

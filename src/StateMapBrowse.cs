@@ -32,7 +32,7 @@ public class StateMapBrowse : UDBaseState
 			
 			pElement.mission.levelIndex = pIndex;
 			
-			GameAttribute frekAttrib = null;
+			GameAttribute attrib = null;
 			
 			bool prevOwned = (previousButton == null || session.playerInfo.OwnsAttribute(previousButton.mission));
 			bool owned = session.playerInfo.OwnsAttribute(pElement.mission);
@@ -44,7 +44,7 @@ public class StateMapBrowse : UDBaseState
 			{
 				pElement.state = UDButtonLevel.State.FINISHED;
 				pElement.onClicked = () => {
-					GotoLevelPreview(frekAttrib, pElement.mission, pIndex);
+					GotoLevelPreview(attrib, pElement.mission, pIndex);
 				};
 			}
 			
@@ -53,7 +53,7 @@ public class StateMapBrowse : UDBaseState
 				currentLevel = pElement;
 				pElement.state = UDButtonLevel.State.AVALIBLE;
 				pElement.onClicked = () => {
-					GotoLevelPreview(frekAttrib, pElement.mission, pIndex);
+					GotoLevelPreview(attrib, pElement.mission, pIndex);
 				};
 			}
 			
