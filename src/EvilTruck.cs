@@ -214,7 +214,7 @@ public class EvilTruck : ValidatableMonoBehaviour
 		// after StopSound has returned it on disable or death.
 		if (engineSound == null)
 		{
-			engineSound = (SelleNo.CalmefenSequencePlayer)engineSoundPool.PlayEffectAt(transform.position, default(Quaternion));
+			engineSound = engineSoundPool.PlayEffectAt(transform.position, default(Quaternion));
 			engineSoundSource = engineSound.GetComponentInChildren<AudioSource>();
 			engineBaseVolume = engineSoundSource.volume;
 		}

@@ -142,7 +142,7 @@ public class EvilTruckScanner : ValidatableMonoBehaviour
 		if (scannerSound == null)
 		{
 			// The scanner sound is fetched once and kept until StopSound returns it to the pool.
-			scannerSound = (SelleNo.CalmefenSequencePlayer)scannerSoundPool.PlayEffectAt(transform.position, default(Quaternion));
+			scannerSound = scannerSoundPool.PlayEffectAt(transform.position, default(Quaternion));
 			scannerSoundSource = scannerSound.GetComponentInChildren<AudioSource>();
 			scannerBaseVolume = scannerSoundSource.volume;
 		}

@@ -398,7 +398,7 @@ public class GameRoot : ValidatableMonoBehaviour {
 		}
 		// The explosion origin is the average of the contact points, with y set to -1 so the car
 		// is pushed upward.
-		accContacts = accContacts / (float)pCol.contacts.Length;
+		accContacts = accContacts / pCol.contacts.Length;
 		
 		Vector3 explosionPos = accContacts;
 		explosionPos.y = -1;

@@ -186,7 +186,7 @@ public class StateDialogueBegin : UDBaseState
 	/// </summary>
 	public override void Begin ()
 	{
-		var dialogue = viewManager.GetView<ViewDialogue>() as ViewDialogue;
+		var dialogue = viewManager.GetView<ViewDialogue>();
 		viewManager.TransitionIn(dialogue);
 		
 		dialogue.ClearCharacters();
@@ -362,7 +362,7 @@ public class StateFinalDialogueBegin : UDBaseState
 		// The win screen stays shown under the dialogue.
 		var missionComplete = session.viewManager.GetView<ViewWinScreen>();
 		
-		var dialogue = viewManager.GetView<ViewDialogue>() as ViewDialogue;
+		var dialogue = viewManager.GetView<ViewDialogue>();
 		viewManager.SetShowingViews(missionComplete, dialogue);
 		viewManager.TransitionIn(dialogue);
 		

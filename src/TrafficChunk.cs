@@ -18,7 +18,7 @@ public class TrafficChunk : PropertyAttribute
 	
 	static public TrafficChunk full { get {
 			return new TrafficChunk{
-				lanes = new bool[LANE_COUNT].Map((p)=>true) as bool[],
+				lanes = new bool[LANE_COUNT].Map((p)=>true),
 			};
 		}}
 	
