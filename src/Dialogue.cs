@@ -74,8 +74,7 @@ public class Dialogue : GameAttribute {
         foreach (Globalizer.Language usedLanguage in Globalizer.usedLanguages) {
             JSONNode compiledJSON;
             if (CompileJSON(string.Format("{0}_{1}", name, usedLanguage), out compiledJSON)) {
-                DialogueSequence node = GenerateDialogueSequence(compiledJSON, usedLanguage);
-                languages.Add(node);
+                languages.Add(GenerateDialogueSequence(compiledJSON, usedLanguage));
             }
         }
     }

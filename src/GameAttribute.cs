@@ -25,9 +25,7 @@ public abstract class GameAttribute : ValidatableScriptableObject {
                     throw new UnityException("no json asset: " + pAssetName);
                 }
 
-                string temp = asset.text;
-
-                pResult = JSONNode.CreateFromString(temp);
+                pResult = JSONNode.CreateFromString(asset.text);
                 _resultHandler(new ValidationResult { success = true, message = string.Format("Valid JSON {0}", asset.name), source = this });
 
                 return true;

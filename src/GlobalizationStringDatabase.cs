@@ -39,8 +39,7 @@ public class GlobalizationStringDatabase : GameAttribute {
             JSONNode compiledJSON;
 
             if (CompileJSON(string.Format("{0}_{1}", name, usedLanguage), out compiledJSON)) {
-                StringCollection sc = CreateStringCollection(compiledJSON, usedLanguage);
-                languages.Add(sc);
+                languages.Add(CreateStringCollection(compiledJSON, usedLanguage));
             }
         }
     }

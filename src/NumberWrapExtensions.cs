@@ -10,21 +10,19 @@ public static class NumberWrapExtensions
 	public static float Wrap(this float value, float minValue, float maxValue)
 	{
 		float delta = maxValue - minValue;
-		float b = minValue;
-		float c = value - b;
+		float c = value - minValue;
 		c -= delta * (int)(c/delta);
 		if (c < 0f)
 		{
 			c += delta;
 		}
-		return c + b;
+		return c + minValue;
 	}
 
 	public static int Wrap(this int value, int minValue, int maxValue)
 	{
 		int delta = maxValue - minValue;
-		int b = minValue;
-		int c = value - b;
+		int c = value - minValue;
 		// Integer division truncates toward zero, so negative offsets stay negative and are lifted
 		// by one delta below.
 		c -= delta * (c/delta);
@@ -32,6 +30,6 @@ public static class NumberWrapExtensions
 		{
 			c += delta;
 		}
-		return c + b;
+		return c + minValue;
 	}
 }

@@ -448,8 +448,7 @@ public class Observer : MonoBehaviour {
 			Vector3 worldSpaceCenter = transform.position + vertical + horizontal;
 			// Moves along forward to where the tighter pair of edges meet, so both horizontal and
 			// vertical extents fit.
-			Vector3 finalResult = worldSpaceCenter + transform.forward * Mathf.Min(Line.Intersects(left, right), Line.Intersects(down, up));
-			return finalResult;
+			return worldSpaceCenter + transform.forward * Mathf.Min(Line.Intersects(left, right), Line.Intersects(down, up));
 		}
 	}
 	

@@ -107,8 +107,7 @@ public abstract class PoolAttribute<T> : GameAttribute, IAttributePool where T: 
         var obj = Object.Instantiate(GetTemplate()) as GameObject;
         obj.transform.parent = parent;
 
-        var objT = obj.GetComponent<T>();
-        return objT;
+        return obj.GetComponent<T>();
     }
 
     private GameObject GetTemplate()

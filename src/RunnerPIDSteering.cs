@@ -47,8 +47,7 @@ public class RunnerPIDSteering : MonoBehaviour {
 		
 		CarController carController = GetComponent<CarController>();
 	
-		Vector3 carVector = splineForwardVector;
-		float targetAngle = Mathf.Atan2(carVector.x, carVector.z) * Mathf.Rad2Deg;
+		float targetAngle = Mathf.Atan2(splineForwardVector.x, splineForwardVector.z) * Mathf.Rad2Deg;
 
 		
 		Vector3 myCarVector = car.transform.forward;

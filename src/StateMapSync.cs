@@ -31,8 +31,6 @@ public class StateMapSync : UDBaseState
 			
 			pElement.mission.levelIndex = pIndex;
 			
-			GameAttribute frekAttrib = null;
-			
 			pElement.onClicked = null;
 			
 			bool owned = session.playerInfo.OwnsAttribute(pElement.mission);

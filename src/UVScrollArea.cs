@@ -15,8 +15,7 @@ public class UVScrollArea : MonoBehaviour
         get { 
             // The size of one texel in UV space; for example, a 256-wide texture gives about
             // 0.0039.
-            float size = 1.0f / (renderer.sharedMaterial.mainTexture.width);
-            return size;
+            return 1.0f / (renderer.sharedMaterial.mainTexture.width);
         }
     }
 
