@@ -192,10 +192,10 @@ public class GameRoot : ValidatableMonoBehaviour {
 			// Boosting drains about 0.033 per second; otherwise the meter refills 0.007 per
 			// second, so an empty-to-full refill takes roughly 143 seconds.
 			if (currentPlayer.isBoosting) {
-				ChangeSweetspot(Time.deltaTime / 3f * -0.1f);
+				ChangeSweetspot(Time.deltaTime / GameSession.BOOST_DURATION * GameSession.TURBO_DAMAGE);
 			}
 			else {
-				ChangeSweetspot(Time.deltaTime * 0.007f);
+				ChangeSweetspot(Time.deltaTime * GameSession.HEAL_PER_SECOND);
 			}
 			if (hud != null) {
 				hud.SetNeedleMeter(session.sweetoMeter);
@@ -268,13 +268,13 @@ public class GameRoot : ValidatableMonoBehaviour {
 		if (mode == Mission.GameModes.truck) {
 			runner.Teardown();
 			currentPlayer = trucker;
-			currentPlayerSpeed = 50f;
+			currentPlayerSpeed = GameSession.SPEED_TRUCKER;
 			soundCrashGenericPool = soundCrashGenericPoolTrucker;
 		}
 		else if (mode == Mission.GameModes.runner) {
 			trucker.Teardown();
 			currentPlayer = runner;
-			currentPlayerSpeed = 50f;
+			currentPlayerSpeed = GameSession.SPEED_RUNNER;
 			soundCrashGenericPool = soundCrashGenericPoolRunner;
 		}
 		
@@ -370,7 +370,7 @@ public class GameRoot : ValidatableMonoBehaviour {
 		
 		if (hud != null) {
 			// Boost is enabled at 0.53 or above; the second flag is its exact complement.
-			hud.UpdateBoostButton((session.sweetoMeter >= 0.53f), (session.sweetoMeter < 0.53f));
+			hud.UpdateBoostButton((session.sweetoMeter >= GameSession.SWEET_SPOT), (session.sweetoMeter < GameSession.SWEET_SPOT));
 		}
 	}
 	
@@ -385,7 +385,7 @@ public class GameRoot : ValidatableMonoBehaviour {
 
 		if (currentPlayer != null && !currentPlayer.isInvulnerable) {
 			session.mission.noCargoDamage = false;
-			ChangeSweetspot(-0.1f);
+			ChangeSweetspot(GameSession.TRAFFIC_DAMAGE);
 			hud.sequenceDamageShake.Play();
 		}
 
@@ -474,7 +474,7 @@ public class GameRoot : ValidatableMonoBehaviour {
 			if (currentPlayer != null && !currentPlayer.isInvulnerable) {
 				session.mission.noCargoDamage = false;
 				hud.sequenceDamageShake.Play();
-				ChangeSweetspot(-0.2f);
+				ChangeSweetspot(GameSession.OBSTACLE_DAMAGE);
 			}
 		}
 		
@@ -497,7 +497,7 @@ public class GameRoot : ValidatableMonoBehaviour {
 			pool.PlayEffectAt(coin.transform.position, default(Quaternion));
 			
 			coin.taken = true;
-			ChangeSweetspot(0.007f);
+			ChangeSweetspot(GameSession.COIN_HEAL);
 			session.coinsTaken++;
 
 			// Uses equality, so extraMile is set only at the moment the last coin is taken.
@@ -513,7 +513,7 @@ public class GameRoot : ValidatableMonoBehaviour {
 			soundWinPool.PlayEffectAt(pEntity.transform.position, default(Quaternion));
 			// The win is confirmed after 1.75 seconds; the traveller retargets toward the goal in
 			// the meantime.
-			winningTimer = 1.75f;
+			winningTimer = GameSession.WINNING_TIME;
 			session.result = GameSession.GameResult.WINNING;
 			traveller.ChangeTarget(pEntity.rigidbody);
 		}
@@ -524,7 +524,7 @@ public class GameRoot : ValidatableMonoBehaviour {
 	public void OnScanned() {
 		// Scaled by deltaTime, so it drains 0.03 per second while a scanner keeps calling this
 		// each frame.
-		ChangeSweetspot(-0.03f * Time.deltaTime);
+		ChangeSweetspot(-GameSession.SCANNER_DRAIN_PER_SECOND * Time.deltaTime);
 		if (hud != null) {
 			hud.sequenceDamageRumble.loop = false;
 			hud.sequenceDamageRumble.SetPlaying(true);
@@ -535,7 +535,7 @@ public class GameRoot : ValidatableMonoBehaviour {
 	}
 	
 	public void Boost() {
-		currentPlayer.Boost(3f);
+		currentPlayer.Boost(GameSession.BOOST_DURATION);
 	}
 	
 	public void Teardown() {

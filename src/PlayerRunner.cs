@@ -36,7 +36,7 @@ public class PlayerRunner : PlayerBehaviour
 		// Input is ignored once the session has a result.
 		if (gameSession != null && gameSession.result != GameSession.GameResult.IN_PROGRESS) return;
 
-		pidSteer.steer = -20;
+		pidSteer.steer = -MAX_STEER;
 	}
 
 	public override void TurnRight()
@@ -56,7 +56,7 @@ public class PlayerRunner : PlayerBehaviour
 		MakeInvulnerable(pBoostDuration);
 		isBoosting = true;
 		// Speed is scaled by 1.3 for the boost duration; EndBoost sets it back to 1.
-		pidSteer.speedModifier = 1.3f;
+		pidSteer.speedModifier = GameSession.BOOST_SPEED_MODIFIER;
 
 		anim.Set("speed_boost", new EasyAnimate.State<float> {
 			StartTime  = anim.Now(),

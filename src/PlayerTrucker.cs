@@ -114,7 +114,7 @@ public class PlayerTrucker : PlayerBehaviour
 			visual.boostEffect.SetActive(true);
 		}
 		// Velocity is scaled by 1.3 during the boost; EndBoost sets it back to 1.
-		pidSteering.velocityModifier = 1.3f;
+		pidSteering.velocityModifier = GameSession.BOOST_SPEED_MODIFIER;
 		anim.Set("speed_boost", new EasyAnimate.State<float> {
 			StartTime  = anim.Now(),
 			duration   = pBoostDuration,

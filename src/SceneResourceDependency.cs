@@ -39,7 +39,7 @@ public abstract class SceneResourceDependency<T> : IDependency where T : Compone
 
 	protected void BeginSceneLoad(string pScene, bool pAdditive)
 	{
-		_frameCounter = 0;
+		_frameCounter = WAIT_FOR_FRAMES;
 
 		if (pAdditive)
 			_loadOperation = Application.LoadLevelAdditiveAsync(_scene = pScene);

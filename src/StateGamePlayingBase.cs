@@ -118,7 +118,7 @@ public abstract class StateGamePlayingBase : UDBaseState {
 		}
 		
 		// The HUD is given a meter value 0.1 below the current one alongside the current value.
-		hud.Boost(session.gameSession.sweetoMeter - 0.1f, session.gameSession.sweetoMeter);
+		hud.Boost(session.gameSession.sweetoMeter - GameSession.BOOST_COST, session.gameSession.sweetoMeter);
 		
 		session.gameRoot.Boost();
 		

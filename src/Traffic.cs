@@ -195,7 +195,7 @@ public class Traffic : ValidatableMonoBehaviour
 
 		// Lane offsets of exactly -9 or 9 get the slow speed; every other lane gets the fast
 		// speed.
-		pidSteering.targetVelocity = pMiddleOffset == -9 || pMiddleOffset == 9 ? pool.slowSpeed : pool.fastSpeed;
+		pidSteering.targetVelocity = pMiddleOffset == ChunkDifficulty.LANE_1 || pMiddleOffset == ChunkDifficulty.LANE_4 ? pool.slowSpeed : pool.fastSpeed;
 		
 		// Negative offsets drive away from the player, zero or positive ones come towards it.
 		mode = middleOffsetTarget < 0 ? modes.AWAY : modes.TOWARDS;

@@ -24,5 +24,5 @@ public class TrafficChunk : PropertyAttribute
 	
 	const int LANE_COUNT = 4;
 	
-	public bool[] lanes = new bool[4];
+	public bool[] lanes = new bool[LANE_COUNT];
 }

@@ -14,7 +14,7 @@ public static class DifficultyScenes
 	static readonly float[] _lanes = { ChunkDifficulty.LANE_1, ChunkDifficulty.LANE_2, ChunkDifficulty.LANE_3, ChunkDifficulty.LANE_4 };
 	// Where a hard chunk's last spawner may sit across the road: on the centre line, in the inner traffic lanes
 	// and between the lanes.
-	static readonly float[] _rows = { -6f, -3f, 0f, 3f, 6f };
+	static readonly float[] _rows = { -6f, ChunkDifficulty.LANE_2, 0f, ChunkDifficulty.LANE_3, 6f };
 	static readonly string[][] _slots = {
 		new string[] { "Coin" },
 		new string[] { "Coin", "Coin", "Obstacle" },
@@ -46,7 +46,7 @@ public static class DifficultyScenes
 			{
 				// The slots that may hold coins start on the centre line and then keep to one side of it (by chunk),
 				// so a steering player can reach every coin; the last slot of the hard chunks (a rock) may be anywhere.
-				float row = s == 0 ? 0f : (s < 3 ? (i % 2 == 0 ? 3f : -3f) : _rows[(i + 2 * s) % _rows.Length]);
+				float row = s == 0 ? 0f : (s < 3 ? (i % 2 == 0 ? ChunkDifficulty.LANE_3 : ChunkDifficulty.LANE_2) : _rows[(i + 2 * s) % _rows.Length]);
 				Vector3 position = new Vector3(row, 0f, CHUNK_LENGTH * (s + 0.5f) / count);
 				ObstacleSpawner spawn = Build.Add<ObstacleSpawner>("spawn_" + s, spawns, position);
 				Build.Set(spawn, "possibleObstacles", _slots[s]);
