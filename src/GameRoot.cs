@@ -416,7 +416,7 @@ public class GameRoot : ValidatableMonoBehaviour {
 	}
 	
 	void ResetSize() {
-		currentPlayer.visual.playerAnimator.SetTrigger("ScaleNormal");
+		currentPlayer.visual.playerAnimator.SetTrigger(PlayerVisual.SCALE_NORMAL_TRIGGER);
 		soundSizeNormal.PlayEffectAt(currentPlayer.transform.position, default(Quaternion));
 		playerSizeMod = playerSizeBase;
 		sizeTimer.Clear();
@@ -436,12 +436,12 @@ public class GameRoot : ValidatableMonoBehaviour {
 	/// </summary>
 	void CollectSizeCandy(float size, float duration, Vector3 position) {
 		if (size < playerSizeBase) {
-			currentPlayer.visual.playerAnimator.SetTrigger("ScaleDown");
+			currentPlayer.visual.playerAnimator.SetTrigger(PlayerVisual.SCALE_DOWN_TRIGGER);
 			soundCandySmall.PlayEffectAt(position, default(Quaternion));
 			candySmallEffectPool.PlayEffectAt(position, default(Quaternion));
 		}
 		else {
-			currentPlayer.visual.playerAnimator.SetTrigger("ScaleUp");
+			currentPlayer.visual.playerAnimator.SetTrigger(PlayerVisual.SCALE_UP_TRIGGER);
 			soundCandyLarge.PlayEffectAt(position, default(Quaternion));
 			candyLargeEffectPool.PlayEffectAt(position, default(Quaternion));
 		}

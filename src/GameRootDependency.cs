@@ -21,7 +21,7 @@ public class GameRootDependency : SceneResourceDependency<GameRoot>
 	
 	public override void Load()
 	{
-		BeginSceneLoad("SceneGame", true);
+		BeginSceneLoad(GameRoot.SCENE_NAME, true);
 	}
 	
 	public override bool isLoaded 
